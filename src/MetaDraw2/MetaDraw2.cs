@@ -300,6 +300,8 @@ return m_pImage as Image;
 set 
 {
 Dispose();
+if ((m_pImage = value) == null) m_eType = PictureType.None;
+else m_eType = QueryType(value);
 }
 }
 
@@ -324,7 +326,7 @@ else m_eType = PictureType.Icon;
 private void Dispose()
 {
 GC.SuppressFinalize(this);
-Finalize();
+Release();
 }
 
 private PictureType m_eType;

@@ -30,7 +30,7 @@ if (context.UsageMode == LicenseUsageMode.Designtime)
 license = new MetaDrawLicense();
 context.SetSavedLicenseKey(type, license.LicenseKey);
 }
-else license = new MetaDrawLicense((String)context.GetSavedLicenseKey(type, null));
+else license = new MetaDrawLicense((String)context.GetSavedLicenseKey(type, null) ?? new MetaDrawLicenseContext().GetSavedLicenseKey(type, null));
 }
 
 return license;
@@ -70,6 +70,18 @@ private CLicenseChecker* m_pLic;
 
 class MetaDrawLicenseContext : System.ComponentModel.LicenseContext
 {
+public override String GetSavedLicenseKey(Type type, Assembly resourceAssembly)
+{
+if (m_savedLicenseKeys == null)
+{
+Assembly host = resourceAssembly ?? Assembly.GetEntryAssembly();
+String fileName = (host != null) ? Path.GetFileName(host.Location) : null;
+Stream stream = (fileName != null) ? CaseInsensitiveManifestResourceStreamLookup(host, fileName + ".licenses") : null;
+if (stream != null) Deserialize(stream, fileName.ToUpperInvariant());
+}
+return (m_savedLicenseKeys != null) ? m_savedLicenseKeys[type.AssemblyQualifiedName] as String : null;
+}
+
 protected Stream CaseInsensitiveManifestResourceStreamLookup(Assembly satellite, String name)
 {
 CompareInfo comparer;

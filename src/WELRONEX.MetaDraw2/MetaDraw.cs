@@ -1998,6 +1998,14 @@ namespace WELRONEX.MetaDraw
 				}
 				return null;
 			}
+			set
+			{
+				CMDrawWrapper* pMDraw = m_pMDraw;
+				if (pMDraw != null)
+				{
+					Module1.aap((TMetaDraw*)pMDraw, value);
+				}
+			}
 		}
 
 		[MDSerializable]
@@ -2247,6 +2255,14 @@ namespace WELRONEX.MetaDraw
 				}
 				return null;
 			}
+			set
+			{
+				CMDrawWrapper* pMDraw = m_pMDraw;
+				if (pMDraw != null)
+				{
+					Module1.up((TMetaDraw*)pMDraw, value);
+				}
+			}
 		}
 		
 		[MDSerializable]
@@ -2349,6 +2365,14 @@ namespace WELRONEX.MetaDraw
 				}
 				return null;
 			}
+			set
+			{
+				CMDrawWrapper* pMDraw = m_pMDraw;
+				if (pMDraw != null)
+				{
+					Module1.aak((TMetaDraw*)pMDraw, value);
+				}
+			}
 		}
 
 		[Category("Object")]
@@ -2365,6 +2389,14 @@ namespace WELRONEX.MetaDraw
 					return Module1.pg(Module1.aaj((TMetaDraw*)pMDraw));
 				}
 				return null;
+			}
+			set
+			{
+				CMDrawWrapper* pMDraw = m_pMDraw;
+				if (pMDraw != null)
+				{
+					Module1.aai((TMetaDraw*)pMDraw, value);
+				}
 			}
 		}
 
@@ -2401,6 +2433,15 @@ namespace WELRONEX.MetaDraw
 				return Module1.pf(Module1.aad((TMetaDraw*)pMDraw, (short)idx));
 			}
 			return null;
+		}
+
+		public unsafe void set_ObjTagsName(int idx, string name)
+		{
+			CMDrawWrapper* pMDraw = m_pMDraw;
+			if (pMDraw != null)
+			{
+				Module1.aac((TMetaDraw*)pMDraw, (short)idx, name);
+			}
 		}
 		
 		[Description("Returns/Changes type of the object or group of the objects")]
@@ -3184,6 +3225,14 @@ namespace WELRONEX.MetaDraw
 				}
 				return null;
 			}
+			set
+			{
+				CMDrawWrapper* pMDraw = m_pMDraw;
+				if (pMDraw != null)
+				{
+					Module1.SetString(ref pMDraw->HSTargetFrame, value);
+				}
+			}
 		}
 		
 		[Category("Web")]
@@ -3200,6 +3249,14 @@ namespace WELRONEX.MetaDraw
 					return Module1.pf(pMDraw->HSHostName);
 				}
 				return null;
+			}
+			set
+			{
+				CMDrawWrapper* pMDraw = m_pMDraw;
+				if (pMDraw != null)
+				{
+					Module1.SetString(ref pMDraw->HSHostName, value);
+				}
 			}
 		}
 		
@@ -3617,7 +3674,7 @@ namespace WELRONEX.MetaDraw
 				IntPtr hdc = dc.GetHdc();
 				try
 				{
-					Module1.wv((TMetaDraw*)m_pMDraw, hdc.ToInt32());
+					Module1.wv((TMetaDraw*)m_pMDraw, hdc);
 				}
 				finally
 				{
