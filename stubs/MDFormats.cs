@@ -332,7 +332,8 @@ namespace WELRONEX.MetaDraw
 						head("ARC"); put(10, cx); put(20, (y(r.Top) + y(r.Bottom)) / 2.0); put(40, r.Width / 2.0); put(50, ang(o.Pts[inv ? 0 : 1])); put(51, ang(o.Pts[inv ? 1 : 0]));
 						break;
 					case ObjectTypes.Text:
-						head("TEXT"); put(10, r.Left); put(20, y(r.Bottom)); put(40, Math.Max(1, r.Height)); put(1, o.Text);
+						int h = Math.Max(1, (int)Math.Round(a.FontSize * 20.0 * root.Frame.Height / Math.Max(1, root.Orig.Height)));
+						head("TEXT"); put(10, r.Left); put(20, y(r.Top + h)); put(40, h); put(1, o.Text);
 						break;
 					default:
 						List<Point> pts = o.Pts.Count >= 2 ? o.Pts : new List<Point> { new Point(r.Left, r.Top), new Point(r.Right, r.Top), new Point(r.Right, r.Bottom), new Point(r.Left, r.Bottom) };
@@ -370,7 +371,7 @@ namespace WELRONEX.MetaDraw
 
 		private static void WriteIcon(Bitmap b, Stream s)
 		{
-			int w = Math.Min(b.Width, 256), h = Math.Min(b.Height, 256);
+			int w = Math.Min(b.Width, 128), h = Math.Min(b.Height, 128);
 			using (Bitmap ico = new Bitmap(b, w, h))
 			{
 				BinaryWriter o = new BinaryWriter(s);
@@ -397,6 +398,7 @@ namespace WELRONEX.MetaDraw
 					{
 						using (Metafile mf = new Metafile(s, hdc, new Rectangle(0, 0, b.Width, b.Height), MetafileFrameUnit.Pixel, type == PictureType.Metafile ? EmfType.EmfOnly : EmfType.EmfPlusDual))
 						using (Graphics g = Graphics.FromImage(mf)) g.DrawImage(b, 0, 0, b.Width, b.Height);
+						if (s.CanSeek && s.Length == 0) MDEngine.Fail(MDEngine.errFormat, "Metafiles cannot be recorded on this platform");
 					}
 					finally
 					{
@@ -648,6 +650,7 @@ namespace WELRONEX.MetaDraw
 				o.L = a.X; o.T = a.Y; o.R = b.X; o.B = b.Y;
 				if (o.Type != (int)ObjectTypes.Line) Normalize(o);
 				if (o.Type == (int)ObjectTypes.Arc && inv) o.Pts.Reverse();
+				if (o.Type == (int)ObjectTypes.Text) o.A.FontSize = (float)(o.A.FontSize * k * m_iOrigH / Math.Max(1, f.Height * k) / 20);
 			}
 			root.Frame = new Rectangle((int)Math.Round(f.X * k), (int)Math.Round(f.Y * k), Math.Max(1, (int)Math.Round(f.Width * k)), Math.Max(1, (int)Math.Round(f.Height * k)));
 			root.Dxf = false;

@@ -114,7 +114,12 @@ namespace WELRONEX.MetaDraw
 		}
 
 		public static void abx(TMetaDraw* p, int what, int arg) { E(p).UpdateScrollBars(); E(p).Invalidate(); }
-		public static void yc(TMetaDraw* p) { if (E(p).m_pCtl != null && ((CMDrawWrapper*)p)->NoRedraw == 0) E(p).m_pCtl.Refresh(); }
+		public static void yc(TMetaDraw* p)
+		{
+			if (E(p).m_pCtl == null || ((CMDrawWrapper*)p)->NoRedraw != 0) return;
+			E(p).m_pCtl.Invalidate(true);
+			E(p).m_pCtl.Update();
+		}
 		public static void aaw(TMetaDraw* p, int on) { ((CMDrawWrapper*)p)->DetectHotSpots = on; }
 		public static void aba(TMetaDraw* p, int ptr) { ((CMDrawWrapper*)p)->MousePointer = (MousePointer)ptr; E(p).UpdateCursor(); }
 		public static void abp(TMetaDraw* p, int mode) { ((CMDrawWrapper*)p)->EditMode = mode; E(p).CancelEdit(); }
