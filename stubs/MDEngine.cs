@@ -1227,9 +1227,6 @@ namespace WELRONEX.MetaDraw
 			m_pCtl.Controls.Add(m_pVScroll);
 		}
 
-		public int ScrollBarsWidth { get { return m_pVScroll != null && m_pVScroll.Visible ? m_pVScroll.Width : 0; } }
-		public int ScrollBarsHeight { get { return m_pHScroll != null && m_pHScroll.Visible ? m_pHScroll.Height : 0; } }
-
 		// Scrolls to the offsets (twips); ScrollCheck keeps the picture inside the view.
 		public void ScrollTo(int x, int y)
 		{

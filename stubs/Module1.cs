@@ -168,6 +168,7 @@ namespace WELRONEX.MetaDraw
 		public static void zi(TMetaDraw* p, int v) { E(p).m_iBackAlign = v; E(p).Invalidate(); }
 		public static float abc(TMetaDraw* p) { return E(p).m_fMarker; }
 		public static void abb(TMetaDraw* p, float v) { E(p).m_fMarker = v; E(p).Invalidate(); }
+		// No GDI metafile DCs or palettes under System.Drawing: MetaDC and Hpal are taken and left unused.
 		public static void aat(TMetaDraw* p, int dc) { }
 		public static void aar(TMetaDraw* p, int hpal) { }
 

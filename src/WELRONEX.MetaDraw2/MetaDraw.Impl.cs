@@ -17,7 +17,6 @@ namespace WELRONEX.MetaDraw
 		public unsafe MetaDraw()
 		{
 			m_mBorderStyle = BorderStyle.Fixed3D;
-			SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.Selectable, true);
 
 			using (MetaDrawLicense license = LicenseManager.Validate(typeof(MetaDraw), this) as MetaDrawLicense)
 			{
