@@ -203,17 +203,21 @@ namespace WELRONEX.MetaDraw
 			Host(null);
 			Detach();
 			FreeObject((TMObject*)m_pW->PictMain);
-			s_Ids.Remove(m_pW->PictImage);
+			lock (s_Ids) s_Ids.Remove(m_pW->PictImage);
 			Module1.FreeString(ref m_pW->HSTargetFrame);
 			Module1.FreeString(ref m_pW->HSHostName);
 			if (m_pRet != IntPtr.Zero) Marshal.FreeHGlobal(m_pRet);
 		}
 
+		// MDPicture frees its copies from the finalizer thread: the table is locked.
 		public static uint Register(MDObj o)
 		{
-			uint id = s_uNextId++;
-			s_Ids[id] = o;
-			return id;
+			lock (s_Ids)
+			{
+				uint id = s_uNextId++;
+				s_Ids[id] = o;
+				return id;
+			}
 		}
 
 		public static TMObject* Alloc(MDObj o)
@@ -226,13 +230,13 @@ namespace WELRONEX.MetaDraw
 		public static MDObj Lookup(uint id)
 		{
 			MDObj o;
-			return s_Ids.TryGetValue(id, out o) ? o : null;
+			lock (s_Ids) return s_Ids.TryGetValue(id, out o) ? o : null;
 		}
 
 		public static void FreeObject(TMObject* p)
 		{
 			if (p == null) return;
-			s_Ids.Remove(p->m_uId);
+			lock (s_Ids) s_Ids.Remove(p->m_uId);
 			Marshal.FreeHGlobal(new IntPtr(p));
 		}
 
@@ -1181,7 +1185,7 @@ namespace WELRONEX.MetaDraw
 			m_pMain = main;
 			m_pMain.Parent = null;
 			m_pMain.Owner = this;
-			s_Ids[((TMObject*)m_pW->PictMain)->m_uId] = main;
+			lock (s_Ids) s_Ids[((TMObject*)m_pW->PictMain)->m_uId] = main;
 			m_pOpen = m_pMain;
 			if (m_iCurrent >= (int)ObjHandle.Valid && Find(m_iCurrent) == null) m_iCurrent = (int)ObjHandle.CurrAttr;
 		}
