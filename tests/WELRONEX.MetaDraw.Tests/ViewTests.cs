@@ -33,6 +33,7 @@ namespace WELRONEX.MetaDraw.Tests
 				md.PicBackColor = Color.Yellow;
 				md.AddObject(ObjectTypes.Rectangle);
 				md.FillColor = Color.Blue;
+				md.Refresh();
 				Rectangle r = Rectangle.FromLTRB(md.LogicToClientX(md.ObjLeft), md.LogicToClientY(md.ObjTop), md.LogicToClientX(md.ObjRight), md.LogicToClientY(md.ObjBottom));
 				using (Bitmap b = Engine.Export(md))
 				{
