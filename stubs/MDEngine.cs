@@ -755,7 +755,9 @@ namespace WELRONEX.MetaDraw
 
 		public void DoAction(Actions act)
 		{
+			if (!Enum.IsDefined(typeof(Actions), act)) Fail(errArgument, "Invalid action " + (int)act);
 			List<MDObj> l = ActionTargets();
+			if (l.Count == 0 && act != Actions.ImageInsert && act != Actions.ImageCopy) return;
 			Record();
 			switch (act)
 			{
@@ -819,7 +821,6 @@ namespace WELRONEX.MetaDraw
 					Changed(ChangeType.Changed);
 					return;
 			}
-			Fail(errArgument, "Invalid action " + (int)act);
 		}
 
 		private static List<MDObj> Reverse(List<MDObj> l)
