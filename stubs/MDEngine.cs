@@ -111,12 +111,28 @@ namespace WELRONEX.MetaDraw
 		public void Map(Func<Point, Point> f)
 		{
 			for (int i = 0; i < Pts.Count; i++) Pts[i] = f(Pts[i]);
-			foreach (MDObj c in Items)
-			{
-				Point a = f(new Point(c.L, c.T)), b = f(new Point(c.R, c.B));
-				c.Map(f);
-				c.L = a.X; c.T = a.Y; c.R = b.X; c.B = b.Y;
-			}
+			foreach (MDObj c in Items) c.Transform(f);
+		}
+
+		// Applies a point transform to the whole object, its rectangle's corners too.
+		public void Transform(Func<Point, Point> f)
+		{
+			Point a = f(new Point(L, T)), b = f(new Point(R, B));
+			Map(f);
+			L = a.X; T = a.Y; R = b.X; B = b.Y;
+		}
+
+		public void FitPoints()
+		{
+			Rectangle r = Bounds(Pts);
+			L = r.Left; T = r.Top; R = r.Right; B = r.Bottom;
+		}
+
+		public static Rectangle Bounds(List<Point> pts)
+		{
+			int l = int.MaxValue, t = int.MaxValue, r = int.MinValue, b = int.MinValue;
+			foreach (Point p in pts) { l = Math.Min(l, p.X); t = Math.Min(t, p.Y); r = Math.Max(r, p.X); b = Math.Max(b, p.Y); }
+			return Rectangle.FromLTRB(l, t, r, b);
 		}
 
 		public void Fit()
@@ -915,10 +931,7 @@ namespace WELRONEX.MetaDraw
 		// Rotates by 90 degrees about a centre: left is counterclockwise on the screen.
 		public static void Rotate(MDObj o, Point c, bool left)
 		{
-			Func<Point, Point> f = p => left ? new Point(c.X + (p.Y - c.Y), c.Y - (p.X - c.X)) : new Point(c.X - (p.Y - c.Y), c.Y + (p.X - c.X));
-			Point a = f(new Point(o.L, o.T)), b = f(new Point(o.R, o.B));
-			o.Map(f);
-			o.L = a.X; o.T = a.Y; o.R = b.X; o.B = b.Y;
+			o.Transform(p => left ? new Point(c.X + (p.Y - c.Y), c.Y - (p.X - c.X)) : new Point(c.X - (p.Y - c.Y), c.Y + (p.X - c.X)));
 			Normalize(o);
 		}
 

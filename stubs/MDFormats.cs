@@ -234,8 +234,7 @@ namespace WELRONEX.MetaDraw
 					for (int i = 0; i < Math.Min(g[10].Count, g[20].Count); i++) o.Pts.Add(new Point(r(D(g[10][i])), r(D(g[20][i]))));
 					bool closed = ((int)v(70) & 1) != 0;
 					o.Type = closed ? (int)ObjectTypes.Polygon : (int)ObjectTypes.Polyline;
-					Rectangle b = Bounds(o.Pts);
-					o.L = b.Left; o.T = b.Top; o.R = b.Right; o.B = b.Bottom;
+					o.FitPoints();
 					if (closed && o.Pts.Count == 4 && IsBox(o.Pts)) { o.Type = (int)ObjectTypes.Rectangle; o.Pts.Clear(); }
 					if (closed) o.A.FillStyle = (int)FillStyle.Solid;
 					return o;
@@ -266,13 +265,6 @@ namespace WELRONEX.MetaDraw
 					return o;
 			}
 			return null;
-		}
-
-		private static Rectangle Bounds(List<Point> pts)
-		{
-			int l = int.MaxValue, t = int.MaxValue, r = int.MinValue, b = int.MinValue;
-			foreach (Point p in pts) { l = Math.Min(l, p.X); t = Math.Min(t, p.Y); r = Math.Max(r, p.X); b = Math.Max(b, p.Y); }
-			return Rectangle.FromLTRB(l, t, r, b);
 		}
 
 		private static bool IsBox(List<Point> p)
@@ -446,7 +438,8 @@ namespace WELRONEX.MetaDraw
 					WriteDXF(root, s, ((CMDrawWrapper*)p)->PictureOptions);
 					return;
 			}
-			Bitmap b = src == (int)PictureSource.Picture ? e.RenderPicture(true) : e.RenderData(root);
+			bool alpha = t == PictureType.PNG || t == PictureType.GIF || t == PictureType.TIFF || t == PictureType.Icon;
+			Bitmap b = src == (int)PictureSource.Picture ? e.RenderPicture(alpha) : e.RenderData(root);
 			using (b)
 			{
 				switch (t)
@@ -569,8 +562,7 @@ namespace WELRONEX.MetaDraw
 				o = e.NewObject((int)ObjectTypes.Polygon, e.m_aDefault);
 				o.Pts.Clear();
 				for (int i = 0; i + 1 < c.Length; i += 2) o.Pts.Add(new Point(lx(c[i]), ly(c[i + 1])));
-				Rectangle b = Bounds(o.Pts);
-				o.L = b.Left; o.T = b.Top; o.R = b.Right; o.B = b.Bottom;
+				o.FitPoints();
 			}
 			else if (c.Length >= 4)
 			{
@@ -645,9 +637,7 @@ namespace WELRONEX.MetaDraw
 			Func<Point, Point> map = p => new Point((int)Math.Round(p.X * k), (int)Math.Round((inv ? f.Top + f.Bottom - p.Y : p.Y) * k));
 			foreach (MDObj o in root.Items)
 			{
-				Point a = map(new Point(o.L, o.T)), b = map(new Point(o.R, o.B));
-				o.Map(map);
-				o.L = a.X; o.T = a.Y; o.R = b.X; o.B = b.Y;
+				o.Transform(map);
 				if (o.Type != (int)ObjectTypes.Line) Normalize(o);
 				if (o.Type == (int)ObjectTypes.Arc && inv) o.Pts.Reverse();
 				if (o.Type == (int)ObjectTypes.Text) o.A.FontSize = (float)(o.A.FontSize * k * m_iOrigH / Math.Max(1, f.Height * k) / 20);
@@ -716,12 +706,7 @@ namespace WELRONEX.MetaDraw
 			if (f.Width > 0 && f.Height > 0 && c != f)
 			{
 				Func<Point, Point> map = p => new Point(c.X + (int)Math.Round((double)(p.X - f.X) * c.Width / f.Width), c.Y + (int)Math.Round((double)(p.Y - f.Y) * c.Height / f.Height));
-				foreach (MDObj o in root.Items)
-				{
-					Point a = map(new Point(o.L, o.T)), b = map(new Point(o.R, o.B));
-					o.Map(map);
-					o.L = a.X; o.T = a.Y; o.R = b.X; o.B = b.Y;
-				}
+				foreach (MDObj o in root.Items) o.Transform(map);
 			}
 			Adopt(root, m_pOpen, true);
 			if (root.Items.Count > 0) m_iCurrent = root.Items[root.Items.Count - 1].Handle;
@@ -794,48 +779,26 @@ namespace WELRONEX.MetaDraw
 			}
 		}
 
-		// The main picture as saved: its pixel size, with PictureOptions' background.
+		// The main picture as saved, at its pixel size: a type with transparency takes
+		// PictureOptions' background flags, the others the background colour.
 		public Bitmap RenderPicture(bool withBack)
 		{
-			int xo = m_iXOfs, yo = m_iYOfs;
-			m_iXOfs = m_iYOfs = 0;
-			try
+			PictureFlags opt = m_pW->PictureOptions;
+			if (!withBack || (opt & PictureFlags.PicFullBack) == 0)
+				return RenderBitmap(m_pMain, withBack && (opt & PictureFlags.PicBackground) == 0 ? Color.Transparent : Module1.pi((uint)m_pW->scrollColorBack));
+			Rectangle r = Rectangle.Round(PictureRect());
+			Bitmap b = new Bitmap(Math.Max(1, r.Width), Math.Max(1, r.Height));
+			using (Graphics g = Graphics.FromImage(b))
 			{
-				Rectangle r = Rectangle.Round(PictureRect());
-				Bitmap b = new Bitmap(Math.Max(1, r.Width), Math.Max(1, r.Height));
-				using (Graphics g = Graphics.FromImage(b))
-				{
-					PictureFlags opt = m_pW->PictureOptions;
-					if (withBack && (opt & PictureFlags.PicFullBack) != 0)
-					{
-						Draw(g, new Rectangle(0, 0, b.Width, b.Height), true);
-						return b;
-					}
-					if (!withBack || (opt & PictureFlags.PicBackground) != 0) g.Clear(Module1.pi((uint)m_pW->scrollColorBack));
-					foreach (MDObj o in m_pMain.Items) DrawObject(g, o);
-				}
-				return b;
+				g.TranslateTransform(-r.X, -r.Y);
+				Draw(g, r, true);
 			}
-			finally
-			{
-				m_iXOfs = xo;
-				m_iYOfs = yo;
-			}
+			return b;
 		}
 
 		public Bitmap RenderData(MDObj root)
 		{
-			int xo = m_iXOfs, yo = m_iYOfs;
-			m_iXOfs = m_iYOfs = 0;
-			try
-			{
-				return RenderBitmap(root, Module1.pi((uint)m_pW->scrollColorBack));
-			}
-			finally
-			{
-				m_iXOfs = xo;
-				m_iYOfs = yo;
-			}
+			return RenderBitmap(root, Module1.pi((uint)m_pW->scrollColorBack));
 		}
 	}
 }

@@ -232,7 +232,7 @@ namespace WELRONEX.MetaDraw
 					break;
 				case Drag.Poly:
 					m_pNew.Pts[m_pNew.Pts.Count - 1] = p1;
-					FitPoints(m_pNew);
+					m_pNew.FitPoints();
 					break;
 				case Drag.Move:
 					if (dx == 0 && dy == 0) return;
@@ -301,15 +301,8 @@ namespace WELRONEX.MetaDraw
 			m_pNew = null;
 			m_eDrag = Drag.None;
 			if (o.Pts.Count > 2 && o.Pts[o.Pts.Count - 1] == o.Pts[o.Pts.Count - 2]) o.Pts.RemoveAt(o.Pts.Count - 1);
-			FitPoints(o);
+			o.FitPoints();
 			Changed(ChangeType.Completed);
-		}
-
-		private static void FitPoints(MDObj o)
-		{
-			int l = int.MaxValue, t = int.MaxValue, r = int.MinValue, b = int.MinValue;
-			foreach (Point p in o.Pts) { l = Math.Min(l, p.X); t = Math.Min(t, p.Y); r = Math.Max(r, p.X); b = Math.Max(b, p.Y); }
-			o.L = l; o.T = t; o.R = r; o.B = b;
 		}
 
 		// Moves the dragged marker's sides to the point; KeepRatio keeps the proportions.
