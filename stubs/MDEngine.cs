@@ -1001,6 +1001,7 @@ namespace WELRONEX.MetaDraw
 				order[i].Offset(x - r.X, y - r.Y);
 				moved++;
 			}
+			UpdateLinks();
 			Changed(ChangeType.Moved);
 			return moved;
 		}

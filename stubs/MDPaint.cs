@@ -254,9 +254,6 @@ namespace WELRONEX.MetaDraw
 			switch (t)
 			{
 				case ObjectTypes.Line:
-					path.AddLine(o.L, o.T, o.R, o.B);
-					closed = false;
-					break;
 				case ObjectTypes.DimLine:
 					path.AddLine(o.L, o.T, o.R, o.B);
 					closed = false;

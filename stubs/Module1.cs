@@ -312,7 +312,7 @@ namespace WELRONEX.MetaDraw
 		public static void zt(TMetaDraw* p, int act) { E(p).DoAction((Actions)act); }
 		public static void xq(TMetaDraw* p, short type) { E(p).RotatePicture((RotateType)type); }
 		public static int xi(TMetaDraw* p, ObjHandle h, short opt) { return E(p).Overlapped((int)h, (OverlappedFlags)(ushort)opt); }
-		public static int xh(TMetaDraw* p, int delta) { int n = E(p).Arrange(delta); E(p).UpdateLinks(); return n; }
+		public static int xh(TMetaDraw* p, int delta) { return E(p).Arrange(delta); }
 		public static void xs(TMetaDraw* p, ObjHandle src, ObjHandle dst, int type) { E(p).CreateLink((int)src, (int)dst, type); }
 		public static ObjHandle zs(TMetaDraw* p, int idx) { return (ObjHandle)E(p).LinkObject(idx); }
 		public static void zr(TMetaDraw* p, int idx, ObjHandle h) { E(p).SetLinkObject(idx, (int)h); }
