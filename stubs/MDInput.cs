@@ -15,10 +15,10 @@ namespace WELRONEX.MetaDraw
 
 		private Drag m_eDrag;
 		private Point m_ptDown, m_ptLast;
-		private MDObj m_pNew, m_pHot;
+		private MDObj m_pNew, m_pHot, m_pType;
 		private int m_iMarker, m_iScrollX, m_iScrollY;
 		private Rectangle m_rcStart;
-		private bool m_bMoved;
+		private bool m_bMoved, m_bTyped, m_bFit;
 
 		private void Hook(Control c)
 		{
@@ -125,6 +125,7 @@ namespace WELRONEX.MetaDraw
 		{
 			m_ptDown = m_ptLast = e.Location;
 			m_bMoved = false;
+			m_pType = null;
 			bool shift = (Control.ModifierKeys & Keys.Shift) != 0;
 			if (m_eDrag == Drag.Poly)
 			{
@@ -277,6 +278,12 @@ namespace WELRONEX.MetaDraw
 					MDObj o = m_pNew;
 					m_pNew = null;
 					Normalize(o);
+					if (o.Type == (int)ObjectTypes.Text)
+					{
+						m_pType = o;
+						m_bTyped = false;
+						m_bFit = o.Rect.Width == 0 || o.Rect.Height == 0;
+					}
 					Changed(ChangeType.Completed);
 					break;
 				case Drag.Move:
@@ -355,9 +362,35 @@ namespace WELRONEX.MetaDraw
 			}
 		}
 
+		// A character typed goes to the text object just drawn or placed: Backspace takes the
+		// last one away, Enter or Escape ends the typing. One undo step takes the typing back.
+		public void KeyPress(char ch)
+		{
+			MDObj o = m_pType;
+			if (o == null || !m_pOpen.Items.Contains(o)) return;
+			if (ch == '\r' || ch == '\x1b') { m_pType = null; return; }
+			if (ch == '\b' ? o.Text.Length == 0 : char.IsControl(ch)) return;
+			if (!m_bTyped) Record();
+			m_bTyped = true;
+			o.Text = ch == '\b' ? o.Text.Substring(0, o.Text.Length - 1) : o.Text + ch;
+			if (m_bFit) FitText(o);
+			Changed(ChangeType.Edited);
+		}
+
+		// A text object placed by a click takes the size of its text.
+		private void FitText(MDObj o)
+		{
+			SizeF s;
+			using (Bitmap b = new Bitmap(1, 1))
+			using (Graphics g = Graphics.FromImage(b))
+			using (Font f = MakeFont(o.A ?? m_aDefault, 1)) s = g.MeasureString(o.Text, f);
+			o.SetRect(o.L, o.T, ToLogicX(ToClientX(o.L) + Math.Ceiling(s.Width)), ToLogicY(ToClientY(o.T) + Math.Ceiling(s.Height)));
+		}
+
 		// Ends a draw in progress: the new object is taken away.
 		public void CancelEdit()
 		{
+			m_pType = null;
 			Drag d = m_eDrag;
 			m_eDrag = Drag.None;
 			if (m_pNew == null || (d != Drag.Draw && d != Drag.Poly)) { m_pNew = null; return; }

@@ -101,7 +101,7 @@ namespace WELRONEX.MetaDraw
 		public static bool qv(CMDrawWrapper* p, int msg, uint wParam) { return false; }
 		public static void acf(TMetaDraw* p, uint key, uint repeat, uint mods) { E(p).KeyDown((Keys)key | (Keys)mods); }
 		public static void ace(TMetaDraw* p, uint key, uint repeat, uint mods) { }
-		public static void acd(TMetaDraw* p, uint ch, uint repeat, uint mods) { }
+		public static void acd(TMetaDraw* p, uint ch, uint repeat, uint mods) { E(p).KeyPress((char)ch); }
 
 		/*
 		 * Display settings, frame, view and zoom
@@ -177,8 +177,11 @@ namespace WELRONEX.MetaDraw
 			using (Graphics g = Graphics.FromHdc(hdc)) E(p).Export(g);
 		}
 
+		// Where pointers have 64 bits, an int holds only part of a device context's handle, and
+		// libgdiplus would abort the process on it.
 		public static void wv(TMetaDraw* p, int hdc)
 		{
+			if (IntPtr.Size == 8) MDEngine.Fail(MDEngine.errArgument, "A 32-bit device context handle cannot reach a device context on this platform; ExportDC(Graphics) can");
 			wv(p, new IntPtr(hdc));
 		}
 

@@ -52,6 +52,30 @@ namespace WELRONEX.MetaDraw.Tests
 		}
 
 		[Fact]
+		public void TypingGoesToTheTextObjectJustDrawnOrPlaced()
+		{
+			using (Host md = Engine.Hosted())
+			{
+				md.UndoLevels = 5;
+				List<ChangeType> log = Log(md);
+				md.EditMode = EditMode.Text;
+				md.Drag(40, 40, 300, 100);
+				md.Type("Hellp\bo");
+				Assert.Equal("Hello", md.Text);
+				Assert.Equal(ChangeType.Edited, log[log.Count - 1]);
+				md.Type("\r!");
+				Assert.Equal("Hello", md.Text);
+				md.Undo(1);
+				Assert.Equal("", md.Text);
+				md.Mouse("down", 60, 200);
+				md.Mouse("up", 60, 200);
+				md.Type("Hi");
+				Assert.Equal("Hi", md.Text);
+				Assert.True(md.ObjRight > md.ObjLeft && md.ObjBottom > md.ObjTop);
+			}
+		}
+
+		[Fact]
 		public void EventMaskNoneSilencesChange()
 		{
 			using (Host md = Engine.Hosted())

@@ -72,5 +72,10 @@ namespace WELRONEX.MetaDraw.Tests
 		{
 			OnKeyDown(new KeyEventArgs(k));
 		}
+
+		public void Type(string s)
+		{
+			foreach (char c in s) OnKeyPress(new KeyPressEventArgs(c));
+		}
 	}
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using WELRONEX.MetaDraw;
 using Xunit;
@@ -39,6 +40,25 @@ namespace WELRONEX.MetaDraw.Tests
 				{
 					Assert.Equal(Color.Blue.ToArgb(), b.GetPixel(r.X + r.Width / 2, r.Y + r.Height / 2).ToArgb());
 					Assert.Equal(Color.Yellow.ToArgb(), b.GetPixel(r.X - 10, r.Y - 10).ToArgb());
+				}
+			}
+		}
+
+		[Fact]
+		public void ExportToATruncatedHandleRaisesInsteadOfAborting()
+		{
+			using (Host md = Engine.Hosted())
+			using (Bitmap b = new Bitmap(10, 10))
+			using (Graphics g = Graphics.FromImage(b))
+			{
+				IntPtr hdc = g.GetHdc();
+				try
+				{
+					Assert.Throws<CMetaDrawException>(() => md.ExportDC(hdc.ToInt32()));
+				}
+				finally
+				{
+					g.ReleaseHdc(hdc);
 				}
 			}
 		}
