@@ -201,9 +201,16 @@ dialog = new System.Windows.Forms.OpenFileDialog();
 
 if (dialog != null)
 {
+try
+{
 dialog.Filter = "All Pictures|*.bmp;*.dib;*.ico;*gif;*.jpeg;*.jpg;*.jfif;*.png;*.tif;*.wmf;*.emf;*.mdp;*.dxf" + "|MetaDraw Picture (*.mdp)|*.mdp" + "|Windows Bitmap (*.bmp)|*.bmp;*.dib" + "|Windows Icon (*.ico)|*.ico" + "|GIF (*.gif)|*.gif" + "|JPEG//JFIF (*.jpeg;*.jpg;*.jfif)|*.jpeg;*.jpg;*.jfif" + "|PNG (*.png)|*.png" + "|TIFF (*.tif)|*.tif;*.tiff" + "|Windows Metafiles (*.wmf,*.emf)|*.wmf;*.emf" + "|AutoCAD DXF (*.dxf)|*.dxf" + "|All Files (*.*)|*.*";
 if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
 pPicture = new MDPicture(dialog.FileName);
+}
+finally
+{
+dialog.Dispose();
+}
 }
 
 return pPicture;

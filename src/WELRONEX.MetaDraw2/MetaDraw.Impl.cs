@@ -3,6 +3,7 @@ using System.Collections;
 using System.ComponentModel;
 using System.Drawing;
 using System.IO;
+using System.Net;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
@@ -153,14 +154,14 @@ namespace WELRONEX.MetaDraw
 			if (pMDraw == null) return null;
 
 			StringBuilder sb = new StringBuilder();
-			sb.AppendFormat("<MAP NAME=\"{0}\">\r\n", mapName);
+			sb.AppendFormat("<MAP NAME=\"{0}\">\r\n", WebUtility.HtmlEncode(mapName));
 			string sBase = WebURLBase ?? "", sFrame = WebTargetFrame ?? "";
 
 			foreach (Module1.MapArea area in Module1.xp((TMetaDraw*)pMDraw, (int)src))
 			{
-				sb.AppendFormat("<AREA SHAPE=\"{0}\" COORDS=\"{1}\" HREF=\"{2}{3}\"", area.Shape, area.Coords, sBase, area.URL);
-				if (sFrame.Length > 0) sb.AppendFormat(" TARGET=\"{0}\"", sFrame);
-				if (!string.IsNullOrEmpty(area.Alt)) sb.AppendFormat(" ALT=\"{0}\"", area.Alt);
+				sb.AppendFormat("<AREA SHAPE=\"{0}\" COORDS=\"{1}\" HREF=\"{2}{3}\"", area.Shape, area.Coords, WebUtility.HtmlEncode(sBase), WebUtility.HtmlEncode(area.URL));
+				if (sFrame.Length > 0) sb.AppendFormat(" TARGET=\"{0}\"", WebUtility.HtmlEncode(sFrame));
+				if (!string.IsNullOrEmpty(area.Alt)) sb.AppendFormat(" ALT=\"{0}\"", WebUtility.HtmlEncode(area.Alt));
 				sb.Append(">\r\n");
 			}
 			sb.Append("</MAP>");
@@ -177,7 +178,7 @@ namespace WELRONEX.MetaDraw
 			else if ((source is string) && ((string)source).IndexOf('<') < 0) sHtml = File.ReadAllText((string)source);
 			else sHtml = source.ToString();
 
-			Match map = Regex.Match(sHtml, "<MAP\\s[^>]*NAME\\s*=\\s*\"?" + Regex.Escape(mapName) + "\"?[^>]*>(.*?)</MAP>", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+			Match map = Regex.Match(sHtml, "<MAP\\s[^>]*NAME\\s*=\\s*\"?" + Regex.Escape(WebUtility.HtmlEncode(mapName)) + "(?=[\"\\s>])[^>]*>(.*?)</MAP>", RegexOptions.IgnoreCase | RegexOptions.Singleline);
 			if (!map.Success) return 0;
 
 			string sBase = WebURLBase ?? "";
@@ -201,7 +202,7 @@ namespace WELRONEX.MetaDraw
 		{
 			Match m = Regex.Match(tag, "\\b" + name + "\\s*=\\s*(?:\"([^\"]*)\"|'([^']*)'|([^\\s>]+))", RegexOptions.IgnoreCase);
 			if (!m.Success) return null;
-			return m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Success ? m.Groups[2].Value : m.Groups[3].Value;
+			return WebUtility.HtmlDecode(m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Success ? m.Groups[2].Value : m.Groups[3].Value);
 		}
 
 		/*
@@ -231,7 +232,9 @@ namespace WELRONEX.MetaDraw
 		protected void LoadProperties(Stream stream)
 		{
 			BinaryFormatter formatter = new BinaryFormatter();
-			formatter.Binder = new AssemblyVersionBinder();
+			ArrayList types = new ArrayList(new Type[] { typeof(MDStreamHeader), typeof(MDStreamData) });
+			foreach (PropertyInfo prop in SerializableProperties()) types.Add(prop.PropertyType);
+			formatter.Binder = new AssemblyVersionBinder((Type[])types.ToArray(typeof(Type)));
 
 			ArrayList data = new ArrayList();
 			try

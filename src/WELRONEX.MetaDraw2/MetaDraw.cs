@@ -3630,10 +3630,16 @@ namespace WELRONEX.MetaDraw
 				}
 				if (stream != null)
 				{
-					LoadProperties(stream);
-					if (flag)
+					try
 					{
-						stream.Close();
+						LoadProperties(stream);
+					}
+					finally
+					{
+						if (flag)
+						{
+							stream.Close();
+						}
 					}
 				}
 			}
@@ -3658,10 +3664,16 @@ namespace WELRONEX.MetaDraw
 				}
 				if (stream != null)
 				{
-					SaveProperties(stream);
-					if (flag)
+					try
 					{
-						stream.Close();
+						SaveProperties(stream);
+					}
+					finally
+					{
+						if (flag)
+						{
+							stream.Close();
+						}
 					}
 				}
 			}

@@ -1,5 +1,8 @@
+using System;
+using System.Collections;
 using System.Drawing;
 using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using WELRONEX.MetaDraw;
 using Xunit;
 
@@ -44,6 +47,16 @@ namespace WELRONEX.MetaDraw.Tests
 				MemoryStream stream = new MemoryStream(new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 });
 				Assert.Throws<CMetaDrawException>(() => md.LoadData(stream));
 				Assert.Equal(35, md.GridWidth);
+
+				// MetaDraw's own header, then a value of a type that no setting has
+				Type header = typeof(MetaDraw).Assembly.GetType("WELRONEX.MetaDraw.MDStreamHeader");
+				Type item = typeof(MetaDraw).Assembly.GetType("WELRONEX.MetaDraw.MDStreamData");
+				stream = new MemoryStream();
+				new BinaryFormatter().Serialize(stream, Activator.CreateInstance(header, 1, ""));
+				new BinaryFormatter().Serialize(stream, Activator.CreateInstance(item, "GridWidth", new Hashtable()));
+				stream.Position = 0;
+				Assert.Throws<CMetaDrawException>(() => md.LoadData(stream));
+				Assert.Equal(35, md.GridWidth);
 			}
 		}
 
@@ -58,12 +71,13 @@ namespace WELRONEX.MetaDraw.Tests
 				md.AddObject(ObjectTypes.Rectangle);
 				md.ObjURL = "a.html";
 				md.AddObject(ObjectTypes.Ellipse);
-				md.ObjURL = "b.html";
+				md.ObjURL = "b.html?q=\"a\"&n=2";
 				md.AddObject(ObjectTypes.Line);
 				md.ArrangeObjects(30);
 				string map = md.CreateImageMap("pic");
 				Assert.StartsWith("<MAP NAME=\"pic\">", map);
 				Assert.Contains("HREF=\"http://example.org/a.html\" TARGET=\"main\"", map);
+				Assert.Contains("HREF=\"http://example.org/b.html?q=&quot;a&quot;&amp;n=2\"", map);
 				other.WebURLBase = "http://example.org/";
 				Assert.Equal(2, other.ReadImageMap("<html><map name=\"PIC\">" + map.Substring(map.IndexOf('>') + 1) + "</html>", "pic"));
 				other.ObjMove(ObjMove.First);
@@ -71,7 +85,7 @@ namespace WELRONEX.MetaDraw.Tests
 				Assert.Equal(ObjectTypes.Rectangle, other.ObjType);
 				Assert.Equal(ObjHotSpot.HotSpot | ObjHotSpot.Click | ObjHotSpot.WebURL, other.ObjHotSpot);
 				other.ObjMove(ObjMove.Next);
-				Assert.Equal("b.html", other.ObjURL);
+				Assert.Equal("b.html?q=\"a\"&n=2", other.ObjURL);
 				Assert.Equal(0, other.ReadImageMap(map, "other"));
 			}
 		}

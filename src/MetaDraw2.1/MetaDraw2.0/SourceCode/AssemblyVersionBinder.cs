@@ -5,15 +5,25 @@ using System.Runtime.Serialization;
 namespace WELRONEX.MetaDraw
 {
 	/// <summary>
-	/// Serialization binder that resolves types by their name only. 
+	/// Serialization binder that resolves types by their name only, 
+	/// and among the types it is given alone. 
 	/// </summary>
 	internal class AssemblyVersionBinder : SerializationBinder
 	{
+		private System.Type[]	m_types;
+
+		public AssemblyVersionBinder(
+			System.Type[]	types
+			)
+		{
+			m_types = types;
+		}
 		public override System.Type BindToType(
 			string assemblyName, 
 			string typeName)
 		{
-			System.Type	t = System.Type.GetType(typeName);
+			System.Type	t = Array.Find(m_types, known => known.FullName == typeName);
+			if (t == null) throw new SerializationException("Unexpected type in a MetaDraw stream: " + typeName);
 			return t;
 		}
 	}
