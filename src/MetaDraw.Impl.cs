@@ -89,7 +89,7 @@ namespace WELRONEX.MetaDraw
 			if ((flags & ClientFlags.Pixels) != 0) return iPixels;
 
 			iPixels *= MDEngine.TwipsPerPixel;
-			return bWidth ? Module1.pq(pMDraw, iPixels) : Module1.ps(pMDraw, iPixels);
+			return bWidth ? Module1.TwipsToUnitsX(pMDraw, iPixels) : Module1.TwipsToUnitsY(pMDraw, iPixels);
 		}
 
 		/*
@@ -113,12 +113,12 @@ namespace WELRONEX.MetaDraw
 			}
 
 			if ((pPicture == null) || (pPicture.Type == PictureType.None))
-				return Module1.xo((TMetaDraw*)pMDraw, null, null, (int)picDst);
+				return Module1.LoadPicture((TMetaDraw*)pMDraw, null, null, (int)picDst);
 			if (pPicture.Data != null)
-				return Module1.xo((TMetaDraw*)pMDraw, pPicture.Data, null, (int)picDst);
+				return Module1.LoadPicture((TMetaDraw*)pMDraw, pPicture.Data, null, (int)picDst);
 			if ((picDst == PictureSource.MouseCursor) && (pPicture.Type == PictureType.Icon))
-				return Module1.xo((TMetaDraw*)pMDraw, null, pPicture.Icon, (int)picDst);
-			return Module1.xo((TMetaDraw*)pMDraw, null, pPicture.Image, (int)picDst);
+				return Module1.LoadPicture((TMetaDraw*)pMDraw, null, pPicture.Icon, (int)picDst);
+			return Module1.LoadPicture((TMetaDraw*)pMDraw, null, pPicture.Image, (int)picDst);
 		}
 
 		public unsafe void SavePicture(object objData, PictureSource picSrc, PictureType picType)
@@ -135,7 +135,7 @@ namespace WELRONEX.MetaDraw
 
 			try
 			{
-				Module1.xn((TMetaDraw*)pMDraw, stream, (int)picSrc, (int)picType);
+				Module1.SavePicture((TMetaDraw*)pMDraw, stream, (int)picSrc, (int)picType);
 			}
 			finally
 			{
@@ -157,7 +157,7 @@ namespace WELRONEX.MetaDraw
 			sb.AppendFormat("<MAP NAME=\"{0}\">\r\n", WebUtility.HtmlEncode(mapName));
 			string sBase = WebURLBase ?? "", sFrame = WebTargetFrame ?? "";
 
-			foreach (Module1.MapArea area in Module1.xp((TMetaDraw*)pMDraw, (int)src))
+			foreach (Module1.MapArea area in Module1.CreateImageMap((TMetaDraw*)pMDraw, (int)src))
 			{
 				sb.AppendFormat("<AREA SHAPE=\"{0}\" COORDS=\"{1}\" HREF=\"{2}{3}\"", area.Shape, area.Coords, WebUtility.HtmlEncode(sBase), WebUtility.HtmlEncode(area.URL));
 				if (sFrame.Length > 0) sb.AppendFormat(" TARGET=\"{0}\"", WebUtility.HtmlEncode(sFrame));
@@ -193,7 +193,7 @@ namespace WELRONEX.MetaDraw
 
 				string[] parts = sCoords.Split(new char[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries);
 				int[] coords = Array.ConvertAll(parts, s => (int)Math.Round(double.Parse(s, System.Globalization.CultureInfo.InvariantCulture)));
-				if (Module1.xr((TMetaDraw*)pMDraw, sShape.ToUpperInvariant(), coords, sURL, Attribute(area.Groups[1].Value, "ALT"), (int)dst)) iCount++;
+				if (Module1.ReadImageMap((TMetaDraw*)pMDraw, sShape.ToUpperInvariant(), coords, sURL, Attribute(area.Groups[1].Value, "ALT"), (int)dst)) iCount++;
 			}
 			return iCount;
 		}

@@ -26,14 +26,14 @@ namespace WELRONEX.MetaDraw
 			{
 				uint wParam = unchecked((uint)msg.WParam.ToInt32());
 				int lParam = msg.LParam.ToInt32();
-				if (Module1.qw(m_pMDraw, msg.Msg, unchecked((ushort)lParam)))
+				if (Module1.OnSetCursor(m_pMDraw, msg.Msg, unchecked((ushort)lParam)))
 				{
 					IntPtr handled = new IntPtr(1);
 					msg.Result = handled;
 					return;
 				}
-				if (Module1.qu(m_pMDraw, msg.Msg, unchecked((ushort)wParam), unchecked((ushort)(wParam >> 16)))) return;
-				if (Module1.qv(m_pMDraw, msg.Msg, wParam)) return;
+				if (Module1.OnScroll(m_pMDraw, msg.Msg, unchecked((ushort)wParam), unchecked((ushort)(wParam >> 16)))) return;
+				if (Module1.OnMessage(m_pMDraw, msg.Msg, wParam)) return;
 			}
 			base.WndProc(ref msg);
 		}
@@ -48,9 +48,9 @@ namespace WELRONEX.MetaDraw
 			if (m_pMDraw != null)
 			{
 				IntPtr handle = Handle;
-				Module1.rf(m_pMDraw, handle.ToInt32());
+				Module1.Attach(m_pMDraw, handle.ToInt32());
 				BorderStyle = m_mBorderStyle;
-				Module1.rg(m_pMDraw, this);
+				Module1.SetHost(m_pMDraw, this);
 			}
 		}
 
@@ -59,8 +59,8 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				Module1.acq((TMetaDraw*)pMDraw);
-				Module1.rg(m_pMDraw, null);
+				Module1.Detach((TMetaDraw*)pMDraw);
+				Module1.SetHost(m_pMDraw, null);
 			}
 			base.OnHandleDestroyed(e);
 		}
@@ -69,21 +69,21 @@ namespace WELRONEX.MetaDraw
 		{
 			base.OnResize(e);
 			CMDrawWrapper* pMDraw = m_pMDraw;
-			if (pMDraw != null) Module1.acu((TMetaDraw*)pMDraw);
+			if (pMDraw != null) Module1.Resize((TMetaDraw*)pMDraw);
 		}
 
 		protected override unsafe void OnSizeChanged(EventArgs e)
 		{
 			base.OnSizeChanged(e);
 			CMDrawWrapper* pMDraw = m_pMDraw;
-			if (pMDraw != null) Module1.acu((TMetaDraw*)pMDraw);
+			if (pMDraw != null) Module1.Resize((TMetaDraw*)pMDraw);
 		}
 
 		protected override unsafe void OnGotFocus(EventArgs e)
 		{
 			base.OnGotFocus(e);
 			CMDrawWrapper* pMDraw = m_pMDraw;
-			if (pMDraw != null) Module1.acs((TMetaDraw*)pMDraw);
+			if (pMDraw != null) Module1.GotFocus((TMetaDraw*)pMDraw);
 		}
 
 		protected override void OnCursorChanged(EventArgs e)
@@ -94,7 +94,7 @@ namespace WELRONEX.MetaDraw
 		{
 			if (m_pMDraw != null)
 			{
-				Module1.acf((TMetaDraw*)m_pMDraw, (uint)e.KeyValue, 1u, (uint)(int)e.Modifiers);
+				Module1.KeyDown((TMetaDraw*)m_pMDraw, (uint)e.KeyValue, 1u, (uint)(int)e.Modifiers);
 			}
 			base.OnKeyDown(e);
 		}
@@ -103,7 +103,7 @@ namespace WELRONEX.MetaDraw
 		{
 			if (m_pMDraw != null)
 			{
-				Module1.ace((TMetaDraw*)m_pMDraw, (uint)e.KeyValue, 1u, (uint)(int)e.Modifiers);
+				Module1.KeyUp((TMetaDraw*)m_pMDraw, (uint)e.KeyValue, 1u, (uint)(int)e.Modifiers);
 			}
 			base.OnKeyUp(e);
 		}
@@ -112,7 +112,7 @@ namespace WELRONEX.MetaDraw
 		{
 			if (m_pMDraw != null)
 			{
-				Module1.acd((TMetaDraw*)m_pMDraw, e.KeyChar, 1u, Module1.GetMouseKeysState());
+				Module1.KeyPress((TMetaDraw*)m_pMDraw, e.KeyChar, 1u, Module1.GetMouseKeysState());
 			}
 			base.OnKeyPress(e);
 		}
@@ -128,7 +128,7 @@ namespace WELRONEX.MetaDraw
 			{
 				if (pMDraw->Initialized == 0)
 				{
-					Module1.wm((TMetaDraw*)pMDraw);
+					Module1.Initialize((TMetaDraw*)pMDraw);
 				}
 			}
 		}
@@ -219,7 +219,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.aav((TMetaDraw*)pMDraw, value ? 1 : 0);
+					Module1.SetRedraw((TMetaDraw*)pMDraw, value ? 1 : 0);
 				}
 			}
 		}
@@ -270,7 +270,7 @@ namespace WELRONEX.MetaDraw
 				if (pMDraw != null)
 				{
 					pMDraw->OpenDraw = value;
-					Module1.abx((TMetaDraw*)pMDraw, 10, 0);
+					Module1.UpdateView((TMetaDraw*)pMDraw, 10, 0);
 				}
 			}
 		}
@@ -304,7 +304,7 @@ namespace WELRONEX.MetaDraw
 				if (pMDraw != null)
 				{
 					pMDraw->ShowNotVisible = value ? 1 : 0;
-					Module1.abx((TMetaDraw*)pMDraw, 10, 0);
+					Module1.UpdateView((TMetaDraw*)pMDraw, 10, 0);
 				}
 			}
 		}
@@ -324,7 +324,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.rh(pMDraw);
+					Module1.ShowAboutBox(pMDraw);
 				}
 			}
 		}
@@ -394,7 +394,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.aba((TMetaDraw*)pMDraw, (int)value);
+					Module1.SetMousePointer((TMetaDraw*)pMDraw, (int)value);
 				}
 			}
 		}
@@ -418,7 +418,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.aaz((TMetaDraw*)pMDraw, (int)value);
+					Module1.SetAutoScale((TMetaDraw*)pMDraw, (int)value);
 				}
 			}
 		}
@@ -464,7 +464,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.aay((TMetaDraw*)pMDraw);
+					return Module1.GetZoomFactor((TMetaDraw*)pMDraw);
 				}
 				return 0.0f;
 			}
@@ -473,7 +473,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.aax((TMetaDraw*)pMDraw, value);
+					Module1.SetZoomFactor((TMetaDraw*)pMDraw, value);
 				}
 			}
 		}
@@ -505,7 +505,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.aaw((TMetaDraw*)pMDraw, value ? 1 : 0);
+					Module1.SetHotSpots((TMetaDraw*)pMDraw, value ? 1 : 0);
 				}
 			}
 		}
@@ -635,7 +635,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.pq(m_pMDraw, Module1.abo((TMetaDraw*)pMDraw));
+					return Module1.TwipsToUnitsX(m_pMDraw, Module1.GetPicXOfs((TMetaDraw*)pMDraw));
 				}
 				return 0.0f;
 			}
@@ -644,8 +644,8 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					int units = Module1.pp(pMDraw, value);
-					Module1.aca((TMetaDraw*)m_pMDraw, units, 0);
+					int units = Module1.UnitsToTwipsX(pMDraw, value);
+					Module1.SetPicView((TMetaDraw*)m_pMDraw, units, 0);
 				}
 			}
 		}
@@ -661,7 +661,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.ps(m_pMDraw, Module1.abn((TMetaDraw*)pMDraw));
+					return Module1.TwipsToUnitsY(m_pMDraw, Module1.GetPicYOfs((TMetaDraw*)pMDraw));
 				}
 				return 0.0f;
 			}
@@ -670,8 +670,8 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					int units = Module1.pr(pMDraw,value);
-					Module1.aca((TMetaDraw*)m_pMDraw,units, 1);
+					int units = Module1.UnitsToTwipsY(pMDraw,value);
+					Module1.SetPicView((TMetaDraw*)m_pMDraw,units, 1);
 				}
 			}
 		}
@@ -687,7 +687,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.pq(m_pMDraw, Module1.abm((TMetaDraw*)pMDraw));
+					return Module1.TwipsToUnitsX(m_pMDraw, Module1.GetPicXSize((TMetaDraw*)pMDraw));
 				}
 				return 0.0f;
 			}
@@ -696,8 +696,8 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					int units = Module1.pp(pMDraw,value);
-					Module1.aca((TMetaDraw*)m_pMDraw, units, 2);
+					int units = Module1.UnitsToTwipsX(pMDraw,value);
+					Module1.SetPicView((TMetaDraw*)m_pMDraw, units, 2);
 				}
 			}
 		}
@@ -713,7 +713,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.ps(m_pMDraw, Module1.abl((TMetaDraw*)pMDraw));
+					return Module1.TwipsToUnitsY(m_pMDraw, Module1.GetPicYSize((TMetaDraw*)pMDraw));
 				}
 				return 0.0f;
 			}
@@ -722,8 +722,8 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					int units = Module1.pr(pMDraw,value);
-					Module1.aca((TMetaDraw*)m_pMDraw, units, 3);
+					int units = Module1.UnitsToTwipsY(pMDraw,value);
+					Module1.SetPicView((TMetaDraw*)m_pMDraw, units, 3);
 				}
 			}
 		}
@@ -738,7 +738,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.abk((TMetaDraw*)pMDraw);
+					return Module1.GetPicLeft((TMetaDraw*)pMDraw);
 				}
 				return 0;
 			}
@@ -747,7 +747,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.aby((TMetaDraw*)pMDraw, value, 0);
+					Module1.SetPicFrame((TMetaDraw*)pMDraw, value, 0);
 				}
 			}
 		}
@@ -762,7 +762,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.abj((TMetaDraw*)pMDraw);
+					return Module1.GetPicTop((TMetaDraw*)pMDraw);
 				}
 				return 0;
 			}
@@ -771,7 +771,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.aby((TMetaDraw*)pMDraw, value, 1);
+					Module1.SetPicFrame((TMetaDraw*)pMDraw, value, 1);
 				}
 			}
 		}
@@ -786,7 +786,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.abi((TMetaDraw*)pMDraw);
+					return Module1.GetPicWidth((TMetaDraw*)pMDraw);
 				}
 				return 0;
 			}
@@ -795,7 +795,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.aby((TMetaDraw*)pMDraw,value, 2);
+					Module1.SetPicFrame((TMetaDraw*)pMDraw,value, 2);
 				}
 			}
 		}
@@ -810,7 +810,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.abh((TMetaDraw*)pMDraw);
+					return Module1.GetPicHeight((TMetaDraw*)pMDraw);
 				}
 				return 0;
 			}
@@ -819,7 +819,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.aby((TMetaDraw*)pMDraw, value, 3);
+					Module1.SetPicFrame((TMetaDraw*)pMDraw, value, 3);
 				}
 			}
 		}
@@ -834,7 +834,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.pq(m_pMDraw, Module1.abg((TMetaDraw*)pMDraw));
+					return Module1.TwipsToUnitsX(m_pMDraw, Module1.GetOrigWidth((TMetaDraw*)pMDraw));
 				}
 				return 0.0f;
 			}
@@ -843,8 +843,8 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					int units = Module1.pp(pMDraw,value);
-					Module1.abz((TMetaDraw*)m_pMDraw, units, 0);
+					int units = Module1.UnitsToTwipsX(pMDraw,value);
+					Module1.SetOrigSize((TMetaDraw*)m_pMDraw, units, 0);
 				}
 			}
 		}
@@ -859,7 +859,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.ps(m_pMDraw, Module1.abf((TMetaDraw*)pMDraw));
+					return Module1.TwipsToUnitsY(m_pMDraw, Module1.GetOrigHeight((TMetaDraw*)pMDraw));
 				}
 				return 0.0f;
 			}
@@ -868,8 +868,8 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					int units = Module1.pr(pMDraw, value);
-					Module1.abz((TMetaDraw*)m_pMDraw,units, 1);
+					int units = Module1.UnitsToTwipsY(pMDraw, value);
+					Module1.SetOrigSize((TMetaDraw*)m_pMDraw,units, 1);
 				}
 			}
 		}
@@ -895,7 +895,7 @@ namespace WELRONEX.MetaDraw
 				if (pMDraw != null)
 				{
 					pMDraw->PictureOptions = value;
-					Module1.abx((TMetaDraw*)pMDraw, 10, 0);
+					Module1.UpdateView((TMetaDraw*)pMDraw, 10, 0);
 				}
 			}
 		}
@@ -911,7 +911,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.pi((uint)pMDraw->scrollColorBack);
+					return Module1.ToColor((uint)pMDraw->scrollColorBack);
 				}
 				return Color.Black;
 			}
@@ -919,7 +919,7 @@ namespace WELRONEX.MetaDraw
 			{
 				if (m_pMDraw != null)
 				{
-					Module1.abe((TMetaDraw*)m_pMDraw, Module1.pj(value));
+					Module1.SetPicBackColor((TMetaDraw*)m_pMDraw, Module1.ToColorRef(value));
 				}
 			}
 		}
@@ -935,7 +935,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.pi((uint)pMDraw->BorderColor);
+					return Module1.ToColor((uint)pMDraw->BorderColor);
 				}
 				return Color.Black;
 			}
@@ -943,7 +943,7 @@ namespace WELRONEX.MetaDraw
 			{
 				if (m_pMDraw != null)
 				{
-					Module1.abd((TMetaDraw*)m_pMDraw, Module1.pj(value));
+					Module1.SetPicBorderColor((TMetaDraw*)m_pMDraw, Module1.ToColorRef(value));
 				}
 			}
 		}
@@ -959,7 +959,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return (GradientStyle)Module1.zl((TMetaDraw*)pMDraw);
+					return (GradientStyle)Module1.GetGradientStyle((TMetaDraw*)pMDraw);
 				}
 				return GradientStyle.None;
 			}
@@ -968,7 +968,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.zk((TMetaDraw*)pMDraw, (int)value);
+					Module1.SetGradientStyle((TMetaDraw*)pMDraw, (int)value);
 				}
 			}
 		}
@@ -984,7 +984,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return (BackPictureAlignments)Module1.zj((TMetaDraw*)pMDraw);
+					return (BackPictureAlignments)Module1.GetBackPictureAlignment((TMetaDraw*)pMDraw);
 				}
 				return BackPictureAlignments.LeftTop;
 			}
@@ -993,7 +993,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.zi((TMetaDraw*)pMDraw, (int)value);
+					Module1.SetBackPictureAlignment((TMetaDraw*)pMDraw, (int)value);
 				}
 			}
 		}
@@ -1018,7 +1018,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.abp((TMetaDraw*)pMDraw, (int)value);
+					Module1.SetEditMode((TMetaDraw*)pMDraw, (int)value);
 				}
 			}
 		}
@@ -1059,7 +1059,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.abc((TMetaDraw*)pMDraw);
+					return Module1.GetMarkerSize((TMetaDraw*)pMDraw);
 				}
 				return 0.0f;
 			}
@@ -1068,7 +1068,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.abb((TMetaDraw*)pMDraw, value);
+					Module1.SetMarkerSize((TMetaDraw*)pMDraw, value);
 				}
 			}
 		}
@@ -1101,7 +1101,7 @@ namespace WELRONEX.MetaDraw
 				if (pMDraw != null)
 				{
 					pMDraw->Allow = value;
-					Module1.abx((TMetaDraw*)pMDraw, 10, 0);
+					Module1.UpdateView((TMetaDraw*)pMDraw, 10, 0);
 				}
 			}
 		}
@@ -1210,7 +1210,7 @@ namespace WELRONEX.MetaDraw
 				if (pMDraw != null)
 				{
 					pMDraw->ScrollBars = value;
-					Module1.abx((TMetaDraw*)pMDraw, 10, 0);
+					Module1.UpdateView((TMetaDraw*)pMDraw, 10, 0);
 				}
 			}
 		}
@@ -1269,7 +1269,7 @@ namespace WELRONEX.MetaDraw
 				if (pMDraw != null)
 				{
 					pMDraw->GridShow = (short)(int)value;
-					Module1.abx((TMetaDraw*)pMDraw, 10, 0);
+					Module1.UpdateView((TMetaDraw*)pMDraw, 10, 0);
 				}
 			}
 		}
@@ -1295,7 +1295,7 @@ namespace WELRONEX.MetaDraw
 				if (pMDraw != null)
 				{
 					pMDraw->GridStyle = (short)(int)value;
-					Module1.abx((TMetaDraw*)pMDraw, 10, 0);
+					Module1.UpdateView((TMetaDraw*)pMDraw, 10, 0);
 				}
 			}
 		}
@@ -1311,7 +1311,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.pi((uint)pMDraw->GridColor);
+					return Module1.ToColor((uint)pMDraw->GridColor);
 				}
 				return Color.Black;
 			}
@@ -1319,10 +1319,10 @@ namespace WELRONEX.MetaDraw
 			{
 				if (m_pMDraw != null)
 				{
-					uint num = Module1.pj(value);
+					uint num = Module1.ToColorRef(value);
 					CMDrawWrapper* pMDraw = m_pMDraw;
 					pMDraw->GridColor = (int)num;
-					Module1.abx((TMetaDraw*)pMDraw, 10, 0);
+					Module1.UpdateView((TMetaDraw*)pMDraw, 10, 0);
 				}
 			}
 		}
@@ -1381,7 +1381,7 @@ namespace WELRONEX.MetaDraw
 				if (pMDraw != null)
 				{
 					pMDraw->GridWidth = value;
-					Module1.abx((TMetaDraw*)pMDraw, 10, 0);
+					Module1.UpdateView((TMetaDraw*)pMDraw, 10, 0);
 				}
 			}
 		}
@@ -1407,7 +1407,7 @@ namespace WELRONEX.MetaDraw
 				if (pMDraw != null)
 				{
 					pMDraw->GridHeight = value;
-					Module1.abx((TMetaDraw*)pMDraw, 10, 0);
+					Module1.UpdateView((TMetaDraw*)pMDraw, 10, 0);
 				}
 			}
 		}
@@ -1529,7 +1529,7 @@ namespace WELRONEX.MetaDraw
 				if (pMDraw != null)
 				{
 					int scYS = pMDraw->AutoPort.scYS;
-					return Module1.pq(pMDraw, scYS);
+					return Module1.TwipsToUnitsX(pMDraw, scYS);
 				}
 				return 0.0f;
 			}
@@ -1538,7 +1538,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					int units = Module1.pp(pMDraw,value);
+					int units = Module1.UnitsToTwipsX(pMDraw,value);
 					m_pMDraw->AutoPort.scYS = units;
 				}
 			}
@@ -1557,7 +1557,7 @@ namespace WELRONEX.MetaDraw
 				if (pMDraw != null)
 				{
 					int scYW = m_pMDraw->AutoPort.scYW;
-					return Module1.ps(pMDraw, scYW);
+					return Module1.TwipsToUnitsY(pMDraw, scYW);
 				}
 				return 0;
 			}
@@ -1566,7 +1566,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					int units = Module1.pr(pMDraw, value);
+					int units = Module1.UnitsToTwipsY(pMDraw, value);
 					m_pMDraw->AutoPort.scYW = units;
 				}
 			}
@@ -1585,7 +1585,7 @@ namespace WELRONEX.MetaDraw
 				if (pMDraw != null)
 				{
 					int scYH = m_pMDraw->AutoPort.scYH;
-					return Module1.pq(pMDraw, scYH);
+					return Module1.TwipsToUnitsX(pMDraw, scYH);
 				}
 				return 0.0f;
 			}
@@ -1594,7 +1594,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					int units = Module1.pp(pMDraw, value);
+					int units = Module1.UnitsToTwipsX(pMDraw, value);
 					m_pMDraw->AutoPort.scYH = units;
 				}
 			}
@@ -1613,7 +1613,7 @@ namespace WELRONEX.MetaDraw
 				if (pMDraw != null)
 				{
 					int scYV = m_pMDraw->AutoPort.scYV;
-					return Module1.ps(pMDraw, scYV);
+					return Module1.TwipsToUnitsY(pMDraw, scYV);
 				}
 				return 0.0f;
 			}
@@ -1622,7 +1622,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					int units = Module1.pr(pMDraw, value);
+					int units = Module1.UnitsToTwipsY(pMDraw, value);
 					m_pMDraw->AutoPort.scYV = units;
 				}
 			}
@@ -1665,7 +1665,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.aat((TMetaDraw*)pMDraw, value);
+					Module1.SetMetaDC((TMetaDraw*)pMDraw, value);
 				}
 			}
 		}
@@ -1681,7 +1681,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.aar((TMetaDraw*)pMDraw, value);
+					Module1.SetHpal((TMetaDraw*)pMDraw, value);
 				}
 			}
 		}
@@ -1722,7 +1722,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return (DrawMode)Module1.su((TMetaDraw*)pMDraw);
+					return (DrawMode)Module1.GetDrawMode((TMetaDraw*)pMDraw);
 				}
 				return DrawMode.CopyPen;
 			}
@@ -1731,7 +1731,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.ua((TMetaDraw*)pMDraw, (uint)(int)value);
+					Module1.SetDrawMode((TMetaDraw*)pMDraw, (uint)(int)value);
 				}
 			}
 		}
@@ -1747,7 +1747,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return (BackStyle)Module1.sv((TMetaDraw*)pMDraw);
+					return (BackStyle)Module1.GetBackStyle((TMetaDraw*)pMDraw);
 				}
 				return BackStyle.Transparent;
 			}
@@ -1756,7 +1756,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.ub((TMetaDraw*)pMDraw, (short)(int)value);
+					Module1.SetBackStyle((TMetaDraw*)pMDraw, (short)(int)value);
 				}
 			}
 		}
@@ -1772,7 +1772,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.pi(Module1.sw((TMetaDraw*)pMDraw));
+					return Module1.ToColor(Module1.GetBackColor((TMetaDraw*)pMDraw));
 				}
 				return Color.White;
 			}
@@ -1780,7 +1780,7 @@ namespace WELRONEX.MetaDraw
 			{
 				if (m_pMDraw != null)
 				{
-					Module1.uc((TMetaDraw*)m_pMDraw, Module1.pj(value));
+					Module1.SetBackColor((TMetaDraw*)m_pMDraw, Module1.ToColorRef(value));
 				}
 			}
 		}
@@ -1796,7 +1796,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return (LineStyle)Module1.sx((TMetaDraw*)pMDraw);
+					return (LineStyle)Module1.GetLineStyle((TMetaDraw*)pMDraw);
 				}
 				return LineStyle.Solid;
 			}
@@ -1805,7 +1805,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.ud((TMetaDraw*)pMDraw, (short)(int)value);
+					Module1.SetLineStyle((TMetaDraw*)pMDraw, (short)(int)value);
 				}
 			}
 		}
@@ -1821,7 +1821,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.sy((TMetaDraw*)pMDraw);
+					return Module1.GetLineWidth((TMetaDraw*)pMDraw);
 				}
 				return 0.0f;
 			}
@@ -1830,7 +1830,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.ue((TMetaDraw*)pMDraw, value);
+					Module1.SetLineWidth((TMetaDraw*)pMDraw, value);
 				}
 			}
 		}
@@ -1846,7 +1846,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.pi(Module1.ta((TMetaDraw*)pMDraw));
+					return Module1.ToColor(Module1.GetLineColor((TMetaDraw*)pMDraw));
 				}
 				return Color.Black;
 			}
@@ -1854,7 +1854,7 @@ namespace WELRONEX.MetaDraw
 			{
 				if (m_pMDraw != null)
 				{
-					Module1.uf((TMetaDraw*)m_pMDraw, Module1.pj(value));
+					Module1.SetLineColor((TMetaDraw*)m_pMDraw, Module1.ToColorRef(value));
 				}
 			}
 		}
@@ -1870,7 +1870,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return (FillStyle)Module1.tb((TMetaDraw*)pMDraw);
+					return (FillStyle)Module1.GetFillStyle((TMetaDraw*)pMDraw);
 				}
 				return FillStyle.Solid;
 			}
@@ -1879,7 +1879,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.ug((TMetaDraw*)pMDraw, (short)(int)value);
+					Module1.SetFillStyle((TMetaDraw*)pMDraw, (short)(int)value);
 				}
 			}
 		}
@@ -1895,7 +1895,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.pi(Module1.tc((TMetaDraw*)pMDraw));
+					return Module1.ToColor(Module1.GetFillColor((TMetaDraw*)pMDraw));
 				}
 				return Color.White;
 			}
@@ -1903,7 +1903,7 @@ namespace WELRONEX.MetaDraw
 			{
 				if (m_pMDraw != null)
 				{
-					Module1.uh((TMetaDraw*)m_pMDraw, Module1.pj(value));
+					Module1.SetFillColor((TMetaDraw*)m_pMDraw, Module1.ToColorRef(value));
 				}
 			}
 		}
@@ -1919,7 +1919,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.pi(Module1.tm((TMetaDraw*)pMDraw));
+					return Module1.ToColor(Module1.GetTextColor((TMetaDraw*)pMDraw));
 				}
 				return Color.Black;
 			}
@@ -1927,7 +1927,7 @@ namespace WELRONEX.MetaDraw
 			{
 				if (m_pMDraw != null)
 				{
-					Module1.ur((TMetaDraw*)m_pMDraw, Module1.pj(value));
+					Module1.SetTextColor((TMetaDraw*)m_pMDraw, Module1.ToColorRef(value));
 				}
 			}
 		}
@@ -1943,7 +1943,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return (TextHAlign)Module1.tn((TMetaDraw*)pMDraw);
+					return (TextHAlign)Module1.GetTextHAlign((TMetaDraw*)pMDraw);
 				}
 				return TextHAlign.Left;
 			}
@@ -1952,7 +1952,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.us((TMetaDraw*)pMDraw, (short)(int)value);
+					Module1.SetTextHAlign((TMetaDraw*)pMDraw, (short)(int)value);
 				}
 			}
 		}
@@ -1968,7 +1968,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return (TextVAlign)Module1.to((TMetaDraw*)pMDraw);
+					return (TextVAlign)Module1.GetTextVAlign((TMetaDraw*)pMDraw);
 				}
 				return TextVAlign.Top;
 			}
@@ -1977,7 +1977,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.ut((TMetaDraw*)pMDraw, (short)(int)value);
+					Module1.SetTextVAlign((TMetaDraw*)pMDraw, (short)(int)value);
 				}
 			}
 		}
@@ -1994,7 +1994,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.pf(Module1.aaq((TMetaDraw*)pMDraw));
+					return Module1.PtrToString(Module1.GetText((TMetaDraw*)pMDraw));
 				}
 				return null;
 			}
@@ -2003,7 +2003,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.aap((TMetaDraw*)pMDraw, value);
+					Module1.SetText((TMetaDraw*)pMDraw, value);
 				}
 			}
 		}
@@ -2019,7 +2019,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return (TextStyle)Module1.tp((TMetaDraw*)pMDraw);
+					return (TextStyle)Module1.GetTextStyle((TMetaDraw*)pMDraw);
 				}
 				return TextStyle.Standard;
 			}
@@ -2028,7 +2028,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.uu((TMetaDraw*)pMDraw, (short)(int)value);
+					Module1.SetTextStyle((TMetaDraw*)pMDraw, (short)(int)value);
 				}
 			}
 		}
@@ -2044,7 +2044,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.td((TMetaDraw*)pMDraw);
+					return Module1.GetFontOrient((TMetaDraw*)pMDraw);
 				}
 				return 0.0f;
 			}
@@ -2053,7 +2053,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.ui((TMetaDraw*)pMDraw, value);
+					Module1.SetFontOrient((TMetaDraw*)pMDraw, value);
 				}
 			}
 		}
@@ -2071,7 +2071,7 @@ namespace WELRONEX.MetaDraw
 				if (pMDraw != null)
 				{
 					int num;
-					if (Module1.te((TMetaDraw*)pMDraw) == 0) num = 0;
+					if (Module1.GetFontBold((TMetaDraw*)pMDraw) == 0) num = 0;
 					else num = 1;
 					result = num != 0;
 				}
@@ -2086,7 +2086,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.uj((TMetaDraw*)pMDraw, value ? 1 : 0);
+					Module1.SetFontBold((TMetaDraw*)pMDraw, value ? 1 : 0);
 				}
 			}
 		}
@@ -2104,7 +2104,7 @@ namespace WELRONEX.MetaDraw
 				if (pMDraw != null)
 				{
 					int num;
-					if (Module1.tf((TMetaDraw*)pMDraw) == 0) num = 0;
+					if (Module1.GetFontItalic((TMetaDraw*)pMDraw) == 0) num = 0;
 					else num = 1;
 					result = num != 0;
 				}
@@ -2119,7 +2119,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.uk((TMetaDraw*)pMDraw, value ? 1 : 0);
+					Module1.SetFontItalic((TMetaDraw*)pMDraw, value ? 1 : 0);
 				}
 			}
 		}
@@ -2137,7 +2137,7 @@ namespace WELRONEX.MetaDraw
 				if (pMDraw != null)
 				{
 					int num;
-					if (Module1.tg((TMetaDraw*)pMDraw) == 0) num = 0;
+					if (Module1.GetFontStrikethru((TMetaDraw*)pMDraw) == 0) num = 0;
 					else num = 1;
 					result = num != 0;
 				}
@@ -2152,7 +2152,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.ul((TMetaDraw*)pMDraw, value ? 1 : 0);
+					Module1.SetFontStrikethru((TMetaDraw*)pMDraw, value ? 1 : 0);
 				}
 			}
 		}
@@ -2170,7 +2170,7 @@ namespace WELRONEX.MetaDraw
 				if (pMDraw != null)
 				{
 					int num;
-					if (Module1.th((TMetaDraw*)pMDraw) == 0) num = 0;
+					if (Module1.GetFontUnderline((TMetaDraw*)pMDraw) == 0) num = 0;
 					else num = 1;
 					result = num != 0;
 				}
@@ -2185,7 +2185,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.um((TMetaDraw*)pMDraw, value ? 1 : 0);
+					Module1.SetFontUnderline((TMetaDraw*)pMDraw, value ? 1 : 0);
 				}
 			}
 		}
@@ -2201,7 +2201,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.ti((TMetaDraw*)pMDraw);
+					return Module1.GetFontSize((TMetaDraw*)pMDraw);
 				}
 				return 0.0f;
 			}
@@ -2210,7 +2210,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.un((TMetaDraw*)pMDraw, value);
+					Module1.SetFontSize((TMetaDraw*)pMDraw, value);
 				}
 			}
 		}
@@ -2226,7 +2226,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.tj((TMetaDraw*)pMDraw);
+					return Module1.GetFontWidth((TMetaDraw*)pMDraw);
 				}
 				return 0.0f;
 			}
@@ -2235,7 +2235,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.uo((TMetaDraw*)pMDraw, value);
+					Module1.SetFontWidth((TMetaDraw*)pMDraw, value);
 				}
 			}
 		}
@@ -2251,7 +2251,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.pf(Module1.tk((TMetaDraw*)pMDraw));
+					return Module1.PtrToString(Module1.GetFontName((TMetaDraw*)pMDraw));
 				}
 				return null;
 			}
@@ -2260,7 +2260,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.up((TMetaDraw*)pMDraw, value);
+					Module1.SetFontName((TMetaDraw*)pMDraw, value);
 				}
 			}
 		}
@@ -2276,7 +2276,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.tl((TMetaDraw*)pMDraw);
+					return Module1.GetFontCharSet((TMetaDraw*)pMDraw);
 				}
 				return 0;
 			}
@@ -2285,7 +2285,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.uq((TMetaDraw*)pMDraw, (short)value);
+					Module1.SetFontCharSet((TMetaDraw*)pMDraw, (short)value);
 				}
 			}
 		}
@@ -2301,7 +2301,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.vf((TMetaDraw*)pMDraw);
+					return Module1.GetCurrent((TMetaDraw*)pMDraw);
 				}
 				return ObjHandle.Null;
 			}
@@ -2310,7 +2310,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.abq((TMetaDraw*)pMDraw, value);
+					Module1.SetCurrent((TMetaDraw*)pMDraw, value);
 				}
 			}
 		}
@@ -2320,7 +2320,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				return Module1.aao((TMetaDraw*)pMDraw, handle);
+				return Module1.GetObjCount((TMetaDraw*)pMDraw, handle);
 			}
 			return 0;
 		}
@@ -2336,7 +2336,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.aan((TMetaDraw*)pMDraw);
+					return Module1.GetObjNumber((TMetaDraw*)pMDraw);
 				}
 				return 0;
 			}
@@ -2345,7 +2345,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.aam((TMetaDraw*)pMDraw, value);
+					Module1.SetObjNumber((TMetaDraw*)pMDraw, value);
 				}
 			}
 		}
@@ -2361,7 +2361,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.pf(Module1.aal((TMetaDraw*)pMDraw));
+					return Module1.PtrToString(Module1.GetObjURL((TMetaDraw*)pMDraw));
 				}
 				return null;
 			}
@@ -2370,7 +2370,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.aak((TMetaDraw*)pMDraw, value);
+					Module1.SetObjURL((TMetaDraw*)pMDraw, value);
 				}
 			}
 		}
@@ -2386,7 +2386,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.pg(Module1.aaj((TMetaDraw*)pMDraw));
+					return Module1.PtrToStringFree(Module1.GetObjTag((TMetaDraw*)pMDraw));
 				}
 				return null;
 			}
@@ -2395,7 +2395,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.aai((TMetaDraw*)pMDraw, value);
+					Module1.SetObjTag((TMetaDraw*)pMDraw, value);
 				}
 			}
 		}
@@ -2411,7 +2411,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.aaf((TMetaDraw*)pMDraw);
+					return Module1.GetObjTagsCount((TMetaDraw*)pMDraw);
 				}
 				return 0;
 			}
@@ -2420,7 +2420,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.aae((TMetaDraw*)pMDraw, (short)value);
+					Module1.SetObjTagsCount((TMetaDraw*)pMDraw, (short)value);
 				}
 			}
 		}
@@ -2430,7 +2430,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				return Module1.pf(Module1.aad((TMetaDraw*)pMDraw, (short)idx));
+				return Module1.PtrToString(Module1.GetObjTagsName((TMetaDraw*)pMDraw, (short)idx));
 			}
 			return null;
 		}
@@ -2440,7 +2440,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				Module1.aac((TMetaDraw*)pMDraw, (short)idx, name);
+				Module1.SetObjTagsName((TMetaDraw*)pMDraw, (short)idx, name);
 			}
 		}
 		
@@ -2455,7 +2455,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return (ObjectTypes)Module1.zz((TMetaDraw*)pMDraw);
+					return (ObjectTypes)Module1.GetObjType((TMetaDraw*)pMDraw);
 				}
 				return ObjectTypes.Container;
 			}
@@ -2464,7 +2464,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.zy((TMetaDraw*)pMDraw, (int)value);
+					Module1.SetObjType((TMetaDraw*)pMDraw, (int)value);
 				}
 			}
 		}
@@ -2482,7 +2482,7 @@ namespace WELRONEX.MetaDraw
 				if (pMDraw != null)
 				{
 					int num;
-					if (Module1.abu((TMetaDraw*)pMDraw, 0) == 0) num = 0;
+					if (Module1.GetObjState((TMetaDraw*)pMDraw, 0) == 0) num = 0;
 					else num = 1;
 					result = num != 0;
 				}
@@ -2497,7 +2497,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.abr((TMetaDraw*)pMDraw, 0, value ? 1 : 0);
+					Module1.SetObjState((TMetaDraw*)pMDraw, 0, value ? 1 : 0);
 				}
 			}
 		}
@@ -2513,7 +2513,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return (ObjHotSpot)Module1.zx((TMetaDraw*)pMDraw);
+					return (ObjHotSpot)Module1.GetObjHotSpot((TMetaDraw*)pMDraw);
 				}
 				return ObjHotSpot.None;
 			}
@@ -2522,7 +2522,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.zw((TMetaDraw*)pMDraw, (int)value);
+					Module1.SetObjHotSpot((TMetaDraw*)pMDraw, (int)value);
 				}
 			}
 		}
@@ -2540,7 +2540,7 @@ namespace WELRONEX.MetaDraw
 				if (pMDraw != null)
 				{
 					int num;
-					if (Module1.abu((TMetaDraw*)pMDraw, 1) == 0) num = 0;
+					if (Module1.GetObjState((TMetaDraw*)pMDraw, 1) == 0) num = 0;
 					else num = 1;
 					result = num != 0;
 				}
@@ -2555,7 +2555,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.abr((TMetaDraw*)pMDraw, 1, value ? 1 : 0);
+					Module1.SetObjState((TMetaDraw*)pMDraw, 1, value ? 1 : 0);
 				}
 			}
 		}
@@ -2573,7 +2573,7 @@ namespace WELRONEX.MetaDraw
 				if (pMDraw != null)
 				{
 					int num;
-					if (Module1.abu((TMetaDraw*)pMDraw, 2) == 0) num = 0;
+					if (Module1.GetObjState((TMetaDraw*)pMDraw, 2) == 0) num = 0;
 					else num = 1;
 					result = num != 0;
 				}
@@ -2588,7 +2588,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.abr((TMetaDraw*)pMDraw, 2, value ? 1 : 0);
+					Module1.SetObjState((TMetaDraw*)pMDraw, 2, value ? 1 : 0);
 				}
 			}
 		}
@@ -2604,7 +2604,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.tq((TMetaDraw*)pMDraw);
+					return Module1.GetObjRotation((TMetaDraw*)pMDraw);
 				}
 				return 0.0f;
 			}
@@ -2613,7 +2613,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.uv((TMetaDraw*)pMDraw, value);
+					Module1.SetObjRotation((TMetaDraw*)pMDraw, value);
 				}
 			}
 		}
@@ -2629,7 +2629,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return (ObjStatus)Module1.zv((TMetaDraw*)pMDraw);
+					return (ObjStatus)Module1.GetObjStatus((TMetaDraw*)pMDraw);
 				}
 				return ObjStatus.None;
 			}
@@ -2638,7 +2638,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.zu((TMetaDraw*)pMDraw, (int)value);
+					Module1.SetObjStatus((TMetaDraw*)pMDraw, (int)value);
 				}
 			}
 		}
@@ -2654,7 +2654,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.abt((TMetaDraw*)pMDraw, 0);
+					return Module1.GetObjBound((TMetaDraw*)pMDraw, 0);
 				}
 				return 0;
 			}
@@ -2671,7 +2671,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.abt((TMetaDraw*)pMDraw, 1);
+					return Module1.GetObjBound((TMetaDraw*)pMDraw, 1);
 				}
 				return 0;
 			}
@@ -2688,7 +2688,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.abt((TMetaDraw*)pMDraw, 2);
+					return Module1.GetObjBound((TMetaDraw*)pMDraw, 2);
 				}
 				return 0;
 			}
@@ -2705,7 +2705,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.abt((TMetaDraw*)pMDraw, 3);
+					return Module1.GetObjBound((TMetaDraw*)pMDraw, 3);
 				}
 				return 0;
 			}
@@ -2722,7 +2722,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.yz((TMetaDraw*)pMDraw);
+					return Module1.GetObjResolution((TMetaDraw*)pMDraw);
 				}
 				return 0;
 			}
@@ -2731,7 +2731,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.yy((TMetaDraw*)pMDraw, value);
+					Module1.SetObjResolution((TMetaDraw*)pMDraw, value);
 				}
 			}
 		}
@@ -2756,8 +2756,8 @@ namespace WELRONEX.MetaDraw
 			{
 				return new Point(0, 0);
 			}
-			int num = Module1.abs((TMetaDraw*)m_pMDraw, 3, crd.Y);
-			int num2 = Module1.abs((TMetaDraw*)m_pMDraw, 2, crd.X);
+			int num = Module1.ConvertCoord((TMetaDraw*)m_pMDraw, 3, crd.Y);
+			int num2 = Module1.ConvertCoord((TMetaDraw*)m_pMDraw, 2, crd.X);
 			return new Point(num2, num);
 		}
 				
@@ -2768,7 +2768,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				return Module1.abs((TMetaDraw*)pMDraw, 2, crd);
+				return Module1.ConvertCoord((TMetaDraw*)pMDraw, 2, crd);
 			}
 			return 0;
 		}
@@ -2780,7 +2780,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				return Module1.abs((TMetaDraw*)pMDraw, 3, crd);
+				return Module1.ConvertCoord((TMetaDraw*)pMDraw, 3, crd);
 			}
 			return 0;
 		}
@@ -2793,8 +2793,8 @@ namespace WELRONEX.MetaDraw
 			{
 				return new Point(0, 0);
 			}
-			int num = Module1.abs((TMetaDraw*)m_pMDraw, 1, pt.Y);
-			int num2 = Module1.abs((TMetaDraw*)m_pMDraw, 0, pt.X);
+			int num = Module1.ConvertCoord((TMetaDraw*)m_pMDraw, 1, pt.Y);
+			int num2 = Module1.ConvertCoord((TMetaDraw*)m_pMDraw, 0, pt.X);
 			return new Point(num2, num);
 		}
 		
@@ -2805,7 +2805,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				return Module1.abs((TMetaDraw*)pMDraw, 0, pos);
+				return Module1.ConvertCoord((TMetaDraw*)pMDraw, 0, pos);
 			}
 			return 0;
 		}
@@ -2817,7 +2817,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				return Module1.abs((TMetaDraw*)pMDraw, 1, pos);
+				return Module1.ConvertCoord((TMetaDraw*)pMDraw, 1, pos);
 			}
 			return 0;
 		}
@@ -2827,7 +2827,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				Module1.zt((TMetaDraw*)pMDraw, (int)act);
+				Module1.DoAction((TMetaDraw*)pMDraw, (int)act);
 			}
 		}
 		
@@ -2836,7 +2836,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				return (LinkStyle)Module1.tv((TMetaDraw*)pMDraw, (int)idx);
+				return (LinkStyle)Module1.GetLinkStyle((TMetaDraw*)pMDraw, (int)idx);
 			}
 			return LinkStyle.None;
 		}
@@ -2846,7 +2846,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				Module1.va((TMetaDraw*)pMDraw, (int)idx, (short)(int)style);
+				Module1.SetLinkStyle((TMetaDraw*)pMDraw, (int)idx, (short)(int)style);
 			}
 		}
 		
@@ -2855,7 +2855,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				return Module1.tw((TMetaDraw*)pMDraw, (int)idx);
+				return Module1.GetLinkWidth((TMetaDraw*)pMDraw, (int)idx);
 			}
 			return 0.0f;
 		}
@@ -2865,7 +2865,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				Module1.vb((TMetaDraw*)pMDraw, (int)idx, width);
+				Module1.SetLinkWidth((TMetaDraw*)pMDraw, (int)idx, width);
 			}
 		}
 		
@@ -2874,7 +2874,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				return Module1.tx((TMetaDraw*)pMDraw, (int)idx);
+				return Module1.GetLinkLength((TMetaDraw*)pMDraw, (int)idx);
 			}
 			return 0.0f;
 		}
@@ -2884,7 +2884,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				Module1.vc((TMetaDraw*)pMDraw, (int)idx, len);
+				Module1.SetLinkLength((TMetaDraw*)pMDraw, (int)idx, len);
 			}
 		}
 		
@@ -2893,7 +2893,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				return (LinkFlags)Module1.ty((TMetaDraw*)pMDraw, (int)idx);
+				return (LinkFlags)Module1.GetLinkFlags((TMetaDraw*)pMDraw, (int)idx);
 			}
 			return LinkFlags.None;
 		}
@@ -2903,7 +2903,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				Module1.vd((TMetaDraw*)pMDraw, (int)idx, (short)(int)flags);
+				Module1.SetLinkFlags((TMetaDraw*)pMDraw, (int)idx, (short)(int)flags);
 			}
 		}
 		
@@ -2912,7 +2912,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				return Module1.zs((TMetaDraw*)pMDraw, (int)idx);
+				return Module1.GetLinkObject((TMetaDraw*)pMDraw, (int)idx);
 			}
 			return ObjHandle.Null;
 		}
@@ -2922,7 +2922,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				Module1.zr((TMetaDraw*)pMDraw, (int)idx, @object);
+				Module1.SetLinkObject((TMetaDraw*)pMDraw, (int)idx, @object);
 			}
 		}
 		
@@ -2931,7 +2931,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				return Module1.pi(Module1.tz((TMetaDraw*)pMDraw, (int)idx));
+				return Module1.ToColor(Module1.GetLinkColor((TMetaDraw*)pMDraw, (int)idx));
 			}
 			return Color.Black;
 		}
@@ -2940,7 +2940,7 @@ namespace WELRONEX.MetaDraw
 		{
 			if (m_pMDraw != null)
 			{
-				Module1.ve((TMetaDraw*)m_pMDraw, (int)idx, Module1.pj(color));
+				Module1.SetLinkColor((TMetaDraw*)m_pMDraw, (int)idx, Module1.ToColorRef(color));
 			}
 		}
 		
@@ -2955,7 +2955,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.zo((TMetaDraw*)pMDraw);
+					return Module1.GetLinkLabel((TMetaDraw*)pMDraw);
 				}
 				return ObjHandle.Null;
 			}
@@ -2964,7 +2964,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.zn((TMetaDraw*)pMDraw, value);
+					Module1.SetLinkLabel((TMetaDraw*)pMDraw, value);
 				}
 			}
 		}
@@ -2981,7 +2981,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return (ObjHandle)Module1.zq((TMetaDraw*)pMDraw, (short)idx);
+					return (ObjHandle)Module1.GetObjLink((TMetaDraw*)pMDraw, (short)idx);
 				}
 				return ObjHandle.Null;
 			}
@@ -2998,7 +2998,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.zp((TMetaDraw*)pMDraw);
+					return Module1.GetObjLinkCount((TMetaDraw*)pMDraw);
 				}
 				return 0;
 			}
@@ -3014,7 +3014,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return (ObjShadow)Module1.tr((TMetaDraw*)pMDraw);
+					return (ObjShadow)Module1.GetObjShadow((TMetaDraw*)pMDraw);
 				}
 				return ObjShadow.None;
 			}
@@ -3023,7 +3023,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.uw((TMetaDraw*)pMDraw, (short)(int)value);
+					Module1.SetObjShadow((TMetaDraw*)pMDraw, (short)(int)value);
 				}
 			}
 		}
@@ -3039,7 +3039,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.pi(Module1.ts((TMetaDraw*)pMDraw));
+					return Module1.ToColor(Module1.GetObjShadowColor((TMetaDraw*)pMDraw));
 				}
 				return Color.Black;
 			}
@@ -3047,7 +3047,7 @@ namespace WELRONEX.MetaDraw
 			{
 				if (m_pMDraw != null)
 				{
-					Module1.ux((TMetaDraw*)m_pMDraw, Module1.pj(value));
+					Module1.SetObjShadowColor((TMetaDraw*)m_pMDraw, Module1.ToColorRef(value));
 				}
 			}
 		}
@@ -3063,7 +3063,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.tt((TMetaDraw*)pMDraw);
+					return Module1.GetObjShadowOfsX((TMetaDraw*)pMDraw);
 				}
 				return 0;
 			}
@@ -3072,7 +3072,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.uy((TMetaDraw*)pMDraw, value);
+					Module1.SetObjShadowOfsX((TMetaDraw*)pMDraw, value);
 				}
 			}
 		}
@@ -3088,7 +3088,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.tu((TMetaDraw*)pMDraw);
+					return Module1.GetObjShadowOfsY((TMetaDraw*)pMDraw);
 				}
 				return 0;
 			}
@@ -3097,7 +3097,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.uz((TMetaDraw*)pMDraw, value);
+					Module1.SetObjShadowOfsY((TMetaDraw*)pMDraw, value);
 				}
 			}
 		}
@@ -3113,7 +3113,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.zh((TMetaDraw*)pMDraw);
+					return Module1.GetUndoLevels((TMetaDraw*)pMDraw);
 				}
 				return 0;
 			}
@@ -3122,7 +3122,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.zg((TMetaDraw*)pMDraw, (short)value);
+					Module1.SetUndoLevels((TMetaDraw*)pMDraw, (short)value);
 				}
 			}
 		}
@@ -3140,7 +3140,7 @@ namespace WELRONEX.MetaDraw
 				if (pMDraw != null)
 				{
 					int num;
-					if (Module1.zf((TMetaDraw*)pMDraw) == 0) num = 0;
+					if (Module1.GetUndoGrouping((TMetaDraw*)pMDraw) == 0) num = 0;
 					else num = 1;
 					result = num != 0;
 				}
@@ -3155,7 +3155,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.ze((TMetaDraw*)pMDraw, value ? 1 : 0);
+					Module1.SetUndoGrouping((TMetaDraw*)pMDraw, value ? 1 : 0);
 				}
 			}
 		}
@@ -3171,7 +3171,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.zd((TMetaDraw*)pMDraw);
+					return Module1.GetUndoAvailable((TMetaDraw*)pMDraw);
 				}
 				return 0;
 			}
@@ -3180,7 +3180,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.zc((TMetaDraw*)pMDraw, (short)value);
+					Module1.SetUndoAvailable((TMetaDraw*)pMDraw, (short)value);
 				}
 			}
 		}
@@ -3196,7 +3196,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.zb((TMetaDraw*)pMDraw);
+					return Module1.GetRedoAvailable((TMetaDraw*)pMDraw);
 				}
 				return 0;
 			}
@@ -3205,7 +3205,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.za((TMetaDraw*)pMDraw, (short)value);
+					Module1.SetRedoAvailable((TMetaDraw*)pMDraw, (short)value);
 				}
 			}
 		}
@@ -3221,7 +3221,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.pf(pMDraw->HSTargetFrame);
+					return Module1.PtrToString(pMDraw->HSTargetFrame);
 				}
 				return null;
 			}
@@ -3246,7 +3246,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.pf(pMDraw->HSHostName);
+					return Module1.PtrToString(pMDraw->HSHostName);
 				}
 				return null;
 			}
@@ -3278,7 +3278,7 @@ namespace WELRONEX.MetaDraw
 		public unsafe bool ShouldSerializePicture()
 		{
 			CMDrawWrapper* pMDraw = m_pMDraw;
-			return pMDraw != null && Module1.yx((TMetaDraw*)pMDraw) != null && Module1.yr((TMContainer*)Module1.yx((TMetaDraw*)m_pMDraw), 0, 1) > 0;
+			return pMDraw != null && Module1.GetPicture((TMetaDraw*)pMDraw) != null && Module1.CountObjects((TMContainer*)Module1.GetPicture((TMetaDraw*)m_pMDraw), 0, 1) > 0;
 		}
 		
 		public void ResetPictureImage()
@@ -3292,7 +3292,7 @@ namespace WELRONEX.MetaDraw
 			if (pPicImage == null || pPicImage.Type == PictureType.None)
 			{
 				CMDrawWrapper* pMDraw = m_pMDraw;
-				if (pMDraw == null || pMDraw->PictImage == 0U || Module1.yr(pMDraw->PictImage, 0, 1) <= 0)
+				if (pMDraw == null || pMDraw->PictImage == 0U || Module1.CountObjects(pMDraw->PictImage, 0, 1) <= 0)
 				{
 					return false;
 				}
@@ -3310,7 +3310,7 @@ namespace WELRONEX.MetaDraw
 				if (pPicMain != null) return pPicMain;
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw == null || pMDraw->PictMain == null) return null;
-				return new MDPicture((TMObject*)Module1.yx((TMetaDraw*)pMDraw));
+				return new MDPicture((TMObject*)Module1.GetPicture((TMetaDraw*)pMDraw));
 			}
 			set
 			{
@@ -3430,7 +3430,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				Module1.rh(pMDraw);
+				Module1.ShowAboutBox(pMDraw);
 			}
 		}
 		public override unsafe void Refresh()
@@ -3438,7 +3438,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				Module1.yc((TMetaDraw*)pMDraw);
+				Module1.Refresh((TMetaDraw*)pMDraw);
 			}
 		}
 		public unsafe void Clear()
@@ -3446,7 +3446,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				Module1.yb((TMetaDraw*)pMDraw);
+				Module1.Clear((TMetaDraw*)pMDraw);
 			}
 		}
 		public unsafe void AddObject(ObjectTypes objType)
@@ -3454,7 +3454,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				Module1.ya((TMetaDraw*)pMDraw, (int)objType, 0);
+				Module1.AddObject((TMetaDraw*)pMDraw, (int)objType, 0);
 			}
 		}
 		
@@ -3463,7 +3463,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				Module1.xz((TMetaDraw*)pMDraw, obj);
+				Module1.RemoveObject((TMetaDraw*)pMDraw, obj);
 			}
 		}
 		
@@ -3472,7 +3472,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				Module1.xt((TMetaDraw*)pMDraw, (int)move);
+				Module1.ObjMove((TMetaDraw*)pMDraw, (int)move);
 			}
 		}
 		
@@ -3481,7 +3481,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				Module1.xs((TMetaDraw*)pMDraw, objSrc, objDst, (int)linkType);
+				Module1.CreateLink((TMetaDraw*)pMDraw, objSrc, objDst, (int)linkType);
 			}
 		}
 		
@@ -3490,7 +3490,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				Module1.xq((TMetaDraw*)pMDraw, (short)(int)type);
+				Module1.RotatePicture((TMetaDraw*)pMDraw, (short)(int)type);
 			}
 		}
 		
@@ -3499,7 +3499,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				return Module1.xm((TMetaDraw*)pMDraw, (short)levels);
+				return Module1.Undo((TMetaDraw*)pMDraw, (short)levels);
 			}
 			return 0;
 		}
@@ -3509,7 +3509,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				return Module1.xm((TMetaDraw*)pMDraw, 1);
+				return Module1.Undo((TMetaDraw*)pMDraw, 1);
 			}
 			return 0;
 		}
@@ -3519,7 +3519,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				return Module1.xl((TMetaDraw*)pMDraw, (short)levels);
+				return Module1.Redo((TMetaDraw*)pMDraw, (short)levels);
 			}
 			return 0;
 		}
@@ -3529,7 +3529,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				return Module1.xl((TMetaDraw*)pMDraw, 1);
+				return Module1.Redo((TMetaDraw*)pMDraw, 1);
 			}
 			return 0;
 		}
@@ -3539,7 +3539,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				return Module1.xi((TMetaDraw*)pMDraw, obj, (short)(int)options);
+				return Module1.ObjectsOverlappedBy((TMetaDraw*)pMDraw, obj, (short)(int)options);
 			}
 			return 0;
 		}
@@ -3549,7 +3549,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				return Module1.xh((TMetaDraw*)pMDraw, delta);
+				return Module1.ArrangeObjects((TMetaDraw*)pMDraw, delta);
 			}
 			return 0;
 		}
@@ -3567,7 +3567,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				return (ClipboardFormat)Module1.xg((TMetaDraw*)pMDraw, (int)clbrdMask, (int)src);
+				return (ClipboardFormat)Module1.CopyToClipboard((TMetaDraw*)pMDraw, (int)clbrdMask, (int)src);
 			}
 			return ClipboardFormat.None;
 		}
@@ -3577,7 +3577,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				return (ClipboardFormat)Module1.xg((TMetaDraw*)pMDraw, (int)clbrdMask, 0);
+				return (ClipboardFormat)Module1.CopyToClipboard((TMetaDraw*)pMDraw, (int)clbrdMask, 0);
 			}
 			return ClipboardFormat.None;
 		}
@@ -3587,7 +3587,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				return (ClipboardFormat)Module1.xf((TMetaDraw*)pMDraw, (int)clbrdMask, (int)dst);
+				return (ClipboardFormat)Module1.PasteFromClipboard((TMetaDraw*)pMDraw, (int)clbrdMask, (int)dst);
 			}
 			return ClipboardFormat.None;
 		}
@@ -3597,7 +3597,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				return (ClipboardFormat)Module1.xf((TMetaDraw*)pMDraw, (int)clbrdMask, 2);
+				return (ClipboardFormat)Module1.PasteFromClipboard((TMetaDraw*)pMDraw, (int)clbrdMask, 2);
 			}
 			return ClipboardFormat.None;
 		}
@@ -3686,7 +3686,7 @@ namespace WELRONEX.MetaDraw
 				IntPtr hdc = dc.GetHdc();
 				try
 				{
-					Module1.wv((TMetaDraw*)m_pMDraw, hdc);
+					Module1.ExportDC((TMetaDraw*)m_pMDraw, hdc);
 				}
 				finally
 				{
@@ -3700,7 +3700,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				Module1.wv((TMetaDraw*)pMDraw, dc);
+				Module1.ExportDC((TMetaDraw*)pMDraw, dc);
 			}
 		}
 		public virtual void _Scroll()

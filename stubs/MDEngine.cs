@@ -194,8 +194,8 @@ namespace WELRONEX.MetaDraw
 			p->WarnUnsupportedOS = 1;
 			p->PictureType = PictureType.MetaDraw;
 			p->PictureOptions = PictureFlags.InvertDXF;
-			p->scrollColorBack = (int)Module1.pj(SystemColors.Window);
-			p->BorderColor = (int)Module1.pj(SystemColors.ActiveBorder);
+			p->scrollColorBack = (int)Module1.ToColorRef(SystemColors.Window);
+			p->BorderColor = (int)Module1.ToColorRef(SystemColors.ActiveBorder);
 			p->HitSensitivity = 3;
 			p->Allow = EditFlags.All;
 			p->EventMask = EventMasks.All;

@@ -410,7 +410,7 @@ namespace WELRONEX.MetaDraw
 		 */
 
 		// LoadPicture's engine part: engine data or an image into a picture source.
-		public static int xo(TMetaDraw* p, TMObject* data, object image, int dst)
+		public static int LoadPicture(TMetaDraw* p, TMObject* data, object image, int dst)
 		{
 			MDEngine e = E(p);
 			MDObj o = data == null ? null : MDEngine.Lookup(data->m_uId);
@@ -424,7 +424,7 @@ namespace WELRONEX.MetaDraw
 		}
 
 		// SavePicture's engine part: a picture source written in a picture type.
-		public static void xn(TMetaDraw* p, Stream s, int src, int type)
+		public static void SavePicture(TMetaDraw* p, Stream s, int src, int type)
 		{
 			MDEngine e = E(p);
 			MDObj root = e.SourceData(src);
@@ -461,7 +461,7 @@ namespace WELRONEX.MetaDraw
 		 * Clipboard
 		 */
 
-		public static int xg(TMetaDraw* p, int mask, int src)
+		public static int CopyToClipboard(TMetaDraw* p, int mask, int src)
 		{
 			MDEngine e = E(p);
 			MDObj root = e.SourceData(src);
@@ -483,7 +483,7 @@ namespace WELRONEX.MetaDraw
 			return done;
 		}
 
-		public static int xf(TMetaDraw* p, int mask, int dst)
+		public static int PasteFromClipboard(TMetaDraw* p, int mask, int dst)
 		{
 			MDEngine e = E(p);
 			IDataObject d = Clipboard.GetDataObject();
@@ -513,7 +513,7 @@ namespace WELRONEX.MetaDraw
 		 * Image map areas
 		 */
 
-		public static List<MapArea> xp(TMetaDraw* p, int src)
+		public static List<MapArea> CreateImageMap(TMetaDraw* p, int src)
 		{
 			MDEngine e = E(p);
 			MDObj root = e.SourceData(src);
@@ -546,7 +546,7 @@ namespace WELRONEX.MetaDraw
 			return l;
 		}
 
-		public static bool xr(TMetaDraw* p, string shape, int[] c, string url, string alt, int dst)
+		public static bool ReadImageMap(TMetaDraw* p, string shape, int[] c, string url, string alt, int dst)
 		{
 			MDEngine e = E(p);
 			MDObj o;
@@ -785,7 +785,7 @@ namespace WELRONEX.MetaDraw
 		{
 			PictureFlags opt = m_pW->PictureOptions;
 			if (!withBack || (opt & PictureFlags.PicFullBack) == 0)
-				return RenderBitmap(m_pMain, withBack && (opt & PictureFlags.PicBackground) == 0 ? Color.Transparent : Module1.pi((uint)m_pW->scrollColorBack));
+				return RenderBitmap(m_pMain, withBack && (opt & PictureFlags.PicBackground) == 0 ? Color.Transparent : Module1.ToColor((uint)m_pW->scrollColorBack));
 			Rectangle r = Rectangle.Round(PictureRect());
 			Bitmap b = new Bitmap(Math.Max(1, r.Width), Math.Max(1, r.Height));
 			using (Graphics g = Graphics.FromImage(b))
@@ -798,7 +798,7 @@ namespace WELRONEX.MetaDraw
 
 		public Bitmap RenderData(MDObj root)
 		{
-			return RenderBitmap(root, Module1.pi((uint)m_pW->scrollColorBack));
+			return RenderBitmap(root, Module1.ToColor((uint)m_pW->scrollColorBack));
 		}
 	}
 }

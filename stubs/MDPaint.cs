@@ -47,13 +47,13 @@ namespace WELRONEX.MetaDraw
 		public void Draw(Graphics g, Rectangle client, bool export)
 		{
 			g.SmoothingMode = SmoothingMode.AntiAlias;
-			Color back = Module1.pi((uint)m_pW->scrollColorBack);
+			Color back = Module1.ToColor((uint)m_pW->scrollColorBack);
 			RectangleF pic = PictureRect();
 			if (!export || (m_pW->ExportOptions & ExportFlags.Transparent) == 0)
 				using (Brush b = new SolidBrush(back)) g.FillRectangle(b, client);
 			if (m_iGradient != 0 && pic.Width > 0 && pic.Height > 0)
 			{
-				Color to = Module1.pi(m_aDefault.FillColor);
+				Color to = Module1.ToColor(m_aDefault.FillColor);
 				bool vert = m_iGradient == (int)GradientStyle.TopToBottom || m_iGradient == (int)GradientStyle.CenterVert;
 				using (LinearGradientBrush b = new LinearGradientBrush(pic, back, to, vert ? 90f : 0f))
 				{
@@ -81,7 +81,7 @@ namespace WELRONEX.MetaDraw
 			}
 			g.Restore(gs);
 			if (m_pW->GridShow == (int)GridView.Above) DrawGrid(g, pic);
-			using (Pen p = new Pen(Module1.pi((uint)m_pW->BorderColor))) g.DrawRectangle(p, pic.X, pic.Y, pic.Width, pic.Height);
+			using (Pen p = new Pen(Module1.ToColor((uint)m_pW->BorderColor))) g.DrawRectangle(p, pic.X, pic.Y, pic.Width, pic.Height);
 			if (!export) DrawMarkers(g);
 		}
 
@@ -109,7 +109,7 @@ namespace WELRONEX.MetaDraw
 			if (gw <= 0 || gh <= 0) return;
 			float dx = ToClientX(m_iPicLeft + gw) - ToClientX(m_iPicLeft), dy = ToClientY(m_iPicTop + gh) - ToClientY(m_iPicTop);
 			if (Math.Abs(dx) < 3 || Math.Abs(dy) < 3) return;
-			Color c = Module1.pi((uint)m_pW->GridColor);
+			Color c = Module1.ToColor((uint)m_pW->GridColor);
 			GridStyle st = (GridStyle)m_pW->GridStyle;
 			using (Pen p = new Pen(c))
 			using (Brush b = new SolidBrush(c))
@@ -166,7 +166,7 @@ namespace WELRONEX.MetaDraw
 		{
 			int st = a.LineStyle & 0x0F;
 			if (st == (int)LineStyle.Null) return null;
-			Pen p = new Pen(over ?? RasterOp(a.DrawMode, Module1.pi(a.LineColor)), Math.Max(a.LineWidth, 0.1f) * Zoom / scale);
+			Pen p = new Pen(over ?? RasterOp(a.DrawMode, Module1.ToColor(a.LineColor)), Math.Max(a.LineWidth, 0.1f) * Zoom / scale);
 			switch ((LineStyle)st)
 			{
 				case LineStyle.Dash: p.DashStyle = DashStyle.Dash; break;
@@ -184,7 +184,7 @@ namespace WELRONEX.MetaDraw
 		private Brush MakeBrush(MDAttr a, RectangleF r, Color? over)
 		{
 			if (over != null) return new SolidBrush(over.Value);
-			Color fc = RasterOp(a.DrawMode, Module1.pi(a.FillColor)), bc = a.BackStyle == (int)BackStyle.Opaque ? Module1.pi(a.BackColor) : Color.Transparent;
+			Color fc = RasterOp(a.DrawMode, Module1.ToColor(a.FillColor)), bc = a.BackStyle == (int)BackStyle.Opaque ? Module1.ToColor(a.BackColor) : Color.Transparent;
 			switch ((FillStyle)(a.FillStyle & 0xFF))
 			{
 				case FillStyle.Solid: return new SolidBrush(fc);
@@ -198,7 +198,7 @@ namespace WELRONEX.MetaDraw
 				case FillStyle.Pattern: return m_pPattern != null ? (Brush)new TextureBrush(m_pPattern) : new SolidBrush(fc);
 				case FillStyle.Gradient:
 					if (r.Width <= 0 || r.Height <= 0) return new SolidBrush(fc);
-					return new LinearGradientBrush(r, fc, Module1.pi(a.BackColor), 0f);
+					return new LinearGradientBrush(r, fc, Module1.ToColor(a.BackColor), 0f);
 			}
 			return new SolidBrush(fc);
 		}
@@ -222,7 +222,7 @@ namespace WELRONEX.MetaDraw
 				Matrix ms = m.Clone();
 				ms.Translate(a.ShadowX / scale, a.ShadowY / m.Elements[3], MatrixOrder.Append);
 				g.MultiplyTransform(ms);
-				DrawShape(g, o, a, scale, Color.FromArgb(alpha, Module1.pi(a.ShadowColor)));
+				DrawShape(g, o, a, scale, Color.FromArgb(alpha, Module1.ToColor(a.ShadowColor)));
 				g.Restore(gs);
 				gs = g.Save();
 			}
@@ -333,7 +333,7 @@ namespace WELRONEX.MetaDraw
 			if (t == ObjectTypes.DimLine && over == null)
 			{
 				double len = Math.Sqrt((double)(o.R - o.L) * (o.R - o.L) + (double)(o.B - o.T) * (o.B - o.T));
-				using (Font f = MakeFont(a, scale)) using (Brush b = new SolidBrush(Module1.pi(a.TextColor)))
+				using (Font f = MakeFont(a, scale)) using (Brush b = new SolidBrush(Module1.ToColor(a.TextColor)))
 					g.DrawString(Math.Round(len).ToString(), f, b, (o.L + o.R) / 2f, (o.T + o.B) / 2f, new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Far });
 			}
 			path.Dispose();
@@ -368,10 +368,10 @@ namespace WELRONEX.MetaDraw
 			if (a.TextStyle == (int)TextStyle.Boxed)
 				using (Brush bb = new SolidBrush(over ?? Color.White)) g.FillRectangle(bb, r);
 			else if (a.BackStyle == (int)BackStyle.Opaque)
-				using (Brush bb = new SolidBrush(over ?? Module1.pi(a.BackColor))) g.FillRectangle(bb, r);
+				using (Brush bb = new SolidBrush(over ?? Module1.ToColor(a.BackColor))) g.FillRectangle(bb, r);
 			string s = a.TextStyle == (int)TextStyle.Standard ? o.Text.Replace("\r", "").Replace("\n", " ") : o.Text;
 			using (Font f = MakeFont(a, scale))
-			using (Brush b = new SolidBrush(over ?? RasterOp(a.DrawMode, Module1.pi(a.TextColor))))
+			using (Brush b = new SolidBrush(over ?? RasterOp(a.DrawMode, Module1.ToColor(a.TextColor))))
 			{
 				if (a.FontWidth > 0)
 				{
@@ -434,12 +434,12 @@ namespace WELRONEX.MetaDraw
 				case LinkStyle.Ellipse:
 					PointF c = at(len / 2, 0);
 					RectangleF re = new RectangleF(c.X - len / 2, c.Y - w, len, 2 * w);
-					using (Brush b = new SolidBrush(over ?? Module1.pi(a.LinkColor[end]))) if (fill) g.FillEllipse(b, re);
-					using (Pen p = new Pen(over ?? Module1.pi(a.LinkColor[end]), 1 / scale)) g.DrawEllipse(p, re);
+					using (Brush b = new SolidBrush(over ?? Module1.ToColor(a.LinkColor[end]))) if (fill) g.FillEllipse(b, re);
+					using (Pen p = new Pen(over ?? Module1.ToColor(a.LinkColor[end]), 1 / scale)) g.DrawEllipse(p, re);
 					return;
 				default: return;
 			}
-			Color col = over ?? Module1.pi(a.LinkColor[end]);
+			Color col = over ?? Module1.ToColor(a.LinkColor[end]);
 			using (Pen p = new Pen(col, 1 / scale))
 			{
 				if (fill && shape.Length > 2) using (Brush b = new SolidBrush(col)) g.FillPolygon(b, shape);
