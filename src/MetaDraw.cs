@@ -28,8 +28,7 @@ namespace WELRONEX.MetaDraw
 				int lParam = msg.LParam.ToInt32();
 				if (Module1.OnSetCursor(m_pMDraw, msg.Msg, unchecked((ushort)lParam)))
 				{
-					IntPtr handled = new IntPtr(1);
-					msg.Result = handled;
+					msg.Result = new IntPtr(1);
 					return;
 				}
 				if (Module1.OnScroll(m_pMDraw, msg.Msg, unchecked((ushort)wParam), unchecked((ushort)(wParam >> 16)))) return;
@@ -94,7 +93,7 @@ namespace WELRONEX.MetaDraw
 		{
 			if (m_pMDraw != null)
 			{
-				Module1.KeyDown((TMetaDraw*)m_pMDraw, (uint)e.KeyValue, 1u, (uint)(int)e.Modifiers);
+				Module1.KeyDown((TMetaDraw*)m_pMDraw, (uint)e.KeyValue, 1u, (uint)e.Modifiers);
 			}
 			base.OnKeyDown(e);
 		}
@@ -103,7 +102,7 @@ namespace WELRONEX.MetaDraw
 		{
 			if (m_pMDraw != null)
 			{
-				Module1.KeyUp((TMetaDraw*)m_pMDraw, (uint)e.KeyValue, 1u, (uint)(int)e.Modifiers);
+				Module1.KeyUp((TMetaDraw*)m_pMDraw, (uint)e.KeyValue, 1u, (uint)e.Modifiers);
 			}
 			base.OnKeyUp(e);
 		}
@@ -141,11 +140,9 @@ namespace WELRONEX.MetaDraw
 				if (message == 256 || message == 257)
 				{
 					uint key = unchecked((uint)msg.WParam.ToInt32());
-					if (key == 38 || ((key == 40 || key == 37) || key == 39))
+					if (key == (uint)Keys.Up || key == (uint)Keys.Down || key == (uint)Keys.Left || key == (uint)Keys.Right)
 					{
-						IntPtr hWnd = msg.HWnd;
-						IntPtr lParam = msg.LParam;
-						Module1.SendMessageW(hWnd.ToInt32(), message, key, (int)lParam.ToInt32());
+						Module1.SendMessageW(msg.HWnd.ToInt32(), message, key, msg.LParam.ToInt32());
 						return true;
 					}
 				}
@@ -170,25 +167,25 @@ namespace WELRONEX.MetaDraw
 				if (pMDraw != null)
 				{
 					int hWnd = pMDraw->hWnd;
-					uint num = (uint)Module1.GetWindowLongW(hWnd, -16);
-					uint num2 = (uint)Module1.GetWindowLongW(hWnd, -20);
+					uint style = (uint)Module1.GetWindowLongW(hWnd, -16);
+					uint exStyle = (uint)Module1.GetWindowLongW(hWnd, -20);
 					switch (value)
 					{
 					case BorderStyle.FixedSingle:
-						num = num | WS_BORDER;
-						num2 = num2 & ~WS_EX_CLIENTEDGE;
+						style = style | WS_BORDER;
+						exStyle = exStyle & ~WS_EX_CLIENTEDGE;
 						break;
 					case BorderStyle.Fixed3D:
-						num = num & ~WS_BORDER;
-						num2 = num2 | WS_EX_CLIENTEDGE;
+						style = style & ~WS_BORDER;
+						exStyle = exStyle | WS_EX_CLIENTEDGE;
 						break;
 					default:
-						num = num & ~WS_BORDER;
-						num2 = num2 & ~WS_EX_CLIENTEDGE;
+						style = style & ~WS_BORDER;
+						exStyle = exStyle & ~WS_EX_CLIENTEDGE;
 						break;
 					}
-					Module1.SetWindowLongW(hWnd, -16, unchecked((int)num));
-					Module1.SetWindowLongW(hWnd, -20, unchecked((int)num2));
+					Module1.SetWindowLongW(hWnd, -16, unchecked((int)style));
+					Module1.SetWindowLongW(hWnd, -20, unchecked((int)exStyle));
 					Module1.SetWindowPos(hWnd, 0, 0, 0, 0, 0, SWP_FRAMECHANGED | SWP_NOACTIVATE | SWP_NOSIZE | SWP_NOMOVE | SWP_NOZORDER | SWP_NOCOPYBITS);
 				}
 			}
@@ -203,16 +200,7 @@ namespace WELRONEX.MetaDraw
 			get
 			{
 				CMDrawWrapper* pMDraw = m_pMDraw;
-				int num;
-				if (pMDraw != null)
-				{
-					num = ~pMDraw->NoRedraw & 1;
-				}
-				else
-				{
-					num = 0;
-				}
-				return (byte)num != 0;
+				return pMDraw != null && (~pMDraw->NoRedraw & 1) != 0;
 			}
 			set
 			{
@@ -287,10 +275,7 @@ namespace WELRONEX.MetaDraw
 				bool result;
 				if (pMDraw != null)
 				{
-					int num;
-					if (pMDraw->ShowNotVisible == 0) num = 0;
-					else num = 1;
-					result = num != 0;
+					result = pMDraw->ShowNotVisible != 0;
 				}
 				else
 				{
@@ -434,10 +419,7 @@ namespace WELRONEX.MetaDraw
 				bool result;
 				if (pMDraw != null)
 				{
-					int num;
-					if (pMDraw->ZCenter == 0) num = 0;
-					else num = 1;
-					result = num != 0;
+					result = pMDraw->ZCenter != 0;
 				}
 				else
 				{
@@ -489,10 +471,7 @@ namespace WELRONEX.MetaDraw
 				bool result;
 				if (pMDraw != null)
 				{
-					int num;
-					if (pMDraw->DetectHotSpots == 0) num = 0;
-					else num = 1;
-					result = num != 0;
+					result = pMDraw->DetectHotSpots != 0;
 				}
 				else
 				{
@@ -545,10 +524,7 @@ namespace WELRONEX.MetaDraw
 				bool result;
 				if (pMDraw != null)
 				{
-					int num;
-					if (pMDraw->WarnUnsupportedOS == 0) num = 0;
-					else num = 1;
-					result = num != 0;
+					result = pMDraw->WarnUnsupportedOS != 0;
 				}
 				else
 				{
@@ -603,10 +579,7 @@ namespace WELRONEX.MetaDraw
 				bool result;
 				if (pMDraw != null)
 				{
-					int num;
-					if (pMDraw->PictureChanged == 0) num = 0;
-					else num = 1;
-					result = num != 0;
+					result = pMDraw->PictureChanged != 0;
 				}
 				else
 				{
@@ -1168,10 +1141,7 @@ namespace WELRONEX.MetaDraw
 				bool result;
 				if (pMDraw != null)
 				{
-					int num;
-					if (pMDraw->ScrollKeyboard == 0) num = 0;
-					else num = 1;
-					result = num != 0;
+					result = pMDraw->ScrollKeyboard != 0;
 				}
 				else
 				{
@@ -1227,10 +1197,7 @@ namespace WELRONEX.MetaDraw
 				bool result;
 				if (pMDraw != null)
 				{
-					int num;
-					if (pMDraw->ScrollCheck == 0) num = 0;
-					else num = 1;
-					result = num != 0;
+					result = pMDraw->ScrollCheck != 0;
 				}
 				else
 				{
@@ -1268,7 +1235,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					pMDraw->GridShow = (short)(int)value;
+					pMDraw->GridShow = (short)value;
 					Module1.UpdateView((TMetaDraw*)pMDraw, 10, 0);
 				}
 			}
@@ -1294,7 +1261,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					pMDraw->GridStyle = (short)(int)value;
+					pMDraw->GridStyle = (short)value;
 					Module1.UpdateView((TMetaDraw*)pMDraw, 10, 0);
 				}
 			}
@@ -1319,9 +1286,8 @@ namespace WELRONEX.MetaDraw
 			{
 				if (m_pMDraw != null)
 				{
-					uint num = Module1.ToColorRef(value);
 					CMDrawWrapper* pMDraw = m_pMDraw;
-					pMDraw->GridColor = (int)num;
+					pMDraw->GridColor = (int)Module1.ToColorRef(value);
 					Module1.UpdateView((TMetaDraw*)pMDraw, 10, 0);
 				}
 			}
@@ -1339,10 +1305,7 @@ namespace WELRONEX.MetaDraw
 				bool result;
 				if (pMDraw != null)
 				{
-					int num;
-					if (pMDraw->GridAlign == 0) num = 0;
-					else num = 1;
-					result = num != 0;
+					result = pMDraw->GridAlign != 0;
 				}
 				else
 				{
@@ -1731,7 +1694,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.SetDrawMode((TMetaDraw*)pMDraw, (uint)(int)value);
+					Module1.SetDrawMode((TMetaDraw*)pMDraw, (uint)value);
 				}
 			}
 		}
@@ -1756,7 +1719,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.SetBackStyle((TMetaDraw*)pMDraw, (short)(int)value);
+					Module1.SetBackStyle((TMetaDraw*)pMDraw, (short)value);
 				}
 			}
 		}
@@ -1805,7 +1768,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.SetLineStyle((TMetaDraw*)pMDraw, (short)(int)value);
+					Module1.SetLineStyle((TMetaDraw*)pMDraw, (short)value);
 				}
 			}
 		}
@@ -1879,7 +1842,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.SetFillStyle((TMetaDraw*)pMDraw, (short)(int)value);
+					Module1.SetFillStyle((TMetaDraw*)pMDraw, (short)value);
 				}
 			}
 		}
@@ -1952,7 +1915,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.SetTextHAlign((TMetaDraw*)pMDraw, (short)(int)value);
+					Module1.SetTextHAlign((TMetaDraw*)pMDraw, (short)value);
 				}
 			}
 		}
@@ -1977,7 +1940,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.SetTextVAlign((TMetaDraw*)pMDraw, (short)(int)value);
+					Module1.SetTextVAlign((TMetaDraw*)pMDraw, (short)value);
 				}
 			}
 		}
@@ -2028,7 +1991,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.SetTextStyle((TMetaDraw*)pMDraw, (short)(int)value);
+					Module1.SetTextStyle((TMetaDraw*)pMDraw, (short)value);
 				}
 			}
 		}
@@ -2070,10 +2033,7 @@ namespace WELRONEX.MetaDraw
 				bool result;
 				if (pMDraw != null)
 				{
-					int num;
-					if (Module1.GetFontBold((TMetaDraw*)pMDraw) == 0) num = 0;
-					else num = 1;
-					result = num != 0;
+					result = Module1.GetFontBold((TMetaDraw*)pMDraw) != 0;
 				}
 				else
 				{
@@ -2103,10 +2063,7 @@ namespace WELRONEX.MetaDraw
 				bool result;
 				if (pMDraw != null)
 				{
-					int num;
-					if (Module1.GetFontItalic((TMetaDraw*)pMDraw) == 0) num = 0;
-					else num = 1;
-					result = num != 0;
+					result = Module1.GetFontItalic((TMetaDraw*)pMDraw) != 0;
 				}
 				else
 				{
@@ -2136,10 +2093,7 @@ namespace WELRONEX.MetaDraw
 				bool result;
 				if (pMDraw != null)
 				{
-					int num;
-					if (Module1.GetFontStrikethru((TMetaDraw*)pMDraw) == 0) num = 0;
-					else num = 1;
-					result = num != 0;
+					result = Module1.GetFontStrikethru((TMetaDraw*)pMDraw) != 0;
 				}
 				else
 				{
@@ -2169,10 +2123,7 @@ namespace WELRONEX.MetaDraw
 				bool result;
 				if (pMDraw != null)
 				{
-					int num;
-					if (Module1.GetFontUnderline((TMetaDraw*)pMDraw) == 0) num = 0;
-					else num = 1;
-					result = num != 0;
+					result = Module1.GetFontUnderline((TMetaDraw*)pMDraw) != 0;
 				}
 				else
 				{
@@ -2481,10 +2432,7 @@ namespace WELRONEX.MetaDraw
 				bool result;
 				if (pMDraw != null)
 				{
-					int num;
-					if (Module1.GetObjState((TMetaDraw*)pMDraw, 0) == 0) num = 0;
-					else num = 1;
-					result = num != 0;
+					result = Module1.GetObjState((TMetaDraw*)pMDraw, 0) != 0;
 				}
 				else
 				{
@@ -2539,10 +2487,7 @@ namespace WELRONEX.MetaDraw
 				bool result;
 				if (pMDraw != null)
 				{
-					int num;
-					if (Module1.GetObjState((TMetaDraw*)pMDraw, 1) == 0) num = 0;
-					else num = 1;
-					result = num != 0;
+					result = Module1.GetObjState((TMetaDraw*)pMDraw, 1) != 0;
 				}
 				else
 				{
@@ -2572,10 +2517,7 @@ namespace WELRONEX.MetaDraw
 				bool result;
 				if (pMDraw != null)
 				{
-					int num;
-					if (Module1.GetObjState((TMetaDraw*)pMDraw, 2) == 0) num = 0;
-					else num = 1;
-					result = num != 0;
+					result = Module1.GetObjState((TMetaDraw*)pMDraw, 2) != 0;
 				}
 				else
 				{
@@ -2756,9 +2698,9 @@ namespace WELRONEX.MetaDraw
 			{
 				return new Point(0, 0);
 			}
-			int num = Module1.ConvertCoord((TMetaDraw*)m_pMDraw, 3, crd.Y);
-			int num2 = Module1.ConvertCoord((TMetaDraw*)m_pMDraw, 2, crd.X);
-			return new Point(num2, num);
+			int y = Module1.ConvertCoord((TMetaDraw*)m_pMDraw, 3, crd.Y);
+			int x = Module1.ConvertCoord((TMetaDraw*)m_pMDraw, 2, crd.X);
+			return new Point(x, y);
 		}
 				
 		[Category("Object")]
@@ -2793,9 +2735,9 @@ namespace WELRONEX.MetaDraw
 			{
 				return new Point(0, 0);
 			}
-			int num = Module1.ConvertCoord((TMetaDraw*)m_pMDraw, 1, pt.Y);
-			int num2 = Module1.ConvertCoord((TMetaDraw*)m_pMDraw, 0, pt.X);
-			return new Point(num2, num);
+			int y = Module1.ConvertCoord((TMetaDraw*)m_pMDraw, 1, pt.Y);
+			int x = Module1.ConvertCoord((TMetaDraw*)m_pMDraw, 0, pt.X);
+			return new Point(x, y);
 		}
 		
 		[Category("Object")]
@@ -2846,7 +2788,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				Module1.SetLinkStyle((TMetaDraw*)pMDraw, (int)idx, (short)(int)style);
+				Module1.SetLinkStyle((TMetaDraw*)pMDraw, (int)idx, (short)style);
 			}
 		}
 		
@@ -2903,7 +2845,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				Module1.SetLinkFlags((TMetaDraw*)pMDraw, (int)idx, (short)(int)flags);
+				Module1.SetLinkFlags((TMetaDraw*)pMDraw, (int)idx, (short)flags);
 			}
 		}
 		
@@ -3023,7 +2965,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					Module1.SetObjShadow((TMetaDraw*)pMDraw, (short)(int)value);
+					Module1.SetObjShadow((TMetaDraw*)pMDraw, (short)value);
 				}
 			}
 		}
@@ -3139,10 +3081,7 @@ namespace WELRONEX.MetaDraw
 				bool result;
 				if (pMDraw != null)
 				{
-					int num;
-					if (Module1.GetUndoGrouping((TMetaDraw*)pMDraw) == 0) num = 0;
-					else num = 1;
-					result = num != 0;
+					result = Module1.GetUndoGrouping((TMetaDraw*)pMDraw) != 0;
 				}
 				else
 				{
@@ -3490,7 +3429,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				Module1.RotatePicture((TMetaDraw*)pMDraw, (short)(int)type);
+				Module1.RotatePicture((TMetaDraw*)pMDraw, (short)type);
 			}
 		}
 		
@@ -3539,7 +3478,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				return Module1.ObjectsOverlappedBy((TMetaDraw*)pMDraw, obj, (short)(int)options);
+				return Module1.ObjectsOverlappedBy((TMetaDraw*)pMDraw, obj, (short)options);
 			}
 			return 0;
 		}
@@ -3614,15 +3553,12 @@ namespace WELRONEX.MetaDraw
 		{
 			if (objSource != null)
 			{
-				bool flag = false;
+				bool bOwned = false;
 				Stream stream;
 				if (objSource.GetType() == typeof(string))
 				{
 					stream = new FileStream((string)objSource, FileMode.Open, FileAccess.Read, FileShare.Read);
-					int flag2;
-					if (stream == null) flag2 = 0;
-					else flag2 = 1;
-					flag = flag2 != 0;
+					bOwned = stream != null;
 				}
 				else
 				{
@@ -3636,7 +3572,7 @@ namespace WELRONEX.MetaDraw
 					}
 					finally
 					{
-						if (flag)
+						if (bOwned)
 						{
 							stream.Close();
 						}
@@ -3648,15 +3584,12 @@ namespace WELRONEX.MetaDraw
 		{
 			if (objDest != null)
 			{
-				bool flag = false;
+				bool bOwned = false;
 				Stream stream;
 				if (objDest.GetType() == typeof(string))
 				{
 					stream = new FileStream((string)objDest, FileMode.Create, FileAccess.Write, FileShare.None);
-					int flag2;
-					if (stream == null) flag2 = 0;
-					else flag2 = 1;
-					flag = flag2 != 0;
+					bOwned = stream != null;
 				}
 				else
 				{
@@ -3670,7 +3603,7 @@ namespace WELRONEX.MetaDraw
 					}
 					finally
 					{
-						if (flag)
+						if (bOwned)
 						{
 							stream.Close();
 						}
@@ -3750,12 +3683,12 @@ namespace WELRONEX.MetaDraw
 				m_Scroll = (EventHandler)Delegate.Remove(m_Scroll, value);
 			}
 		}
-		protected void raise_Scroll(object i1, EventArgs i2)
+		protected void raise_Scroll(object sender, EventArgs e)
 		{
 			EventHandler handler = m_Scroll;
 			if (handler != null)
 			{
-				handler(i1, i2);
+				handler(sender, e);
 			}
 		}
 		
@@ -3772,12 +3705,12 @@ namespace WELRONEX.MetaDraw
 				m_Change = (ChangeEventHandler)Delegate.Remove(m_Change, value);
 			}
 		}
-		protected void raise_Change(object i1, ChangeEventArgs i2)
+		protected void raise_Change(object sender, ChangeEventArgs e)
 		{
 			ChangeEventHandler handler = m_Change;
 			if (handler != null)
 			{
-				handler(i1, i2);
+				handler(sender, e);
 			}
 		}
 		
@@ -3794,12 +3727,12 @@ namespace WELRONEX.MetaDraw
 				m_HitObject = (HitObjectEventHandler)Delegate.Remove(m_HitObject, value);
 			}
 		}
-		protected void raise_HitObject(object i1, HitObjectEventArgs i2)
+		protected void raise_HitObject(object sender, HitObjectEventArgs e)
 		{
 			HitObjectEventHandler handler = m_HitObject;
 			if (handler != null)
 			{
-				handler(i1, i2);
+				handler(sender, e);
 			}
 		}
 		
@@ -3816,12 +3749,12 @@ namespace WELRONEX.MetaDraw
 				m_HitObjectDouble = (HitObjectEventHandler)Delegate.Remove(m_HitObjectDouble, value);
 			}
 		}
-		protected void raise_HitObjectDouble(object i1, HitObjectEventArgs i2)
+		protected void raise_HitObjectDouble(object sender, HitObjectEventArgs e)
 		{
 			HitObjectEventHandler handler = m_HitObjectDouble;
 			if (handler != null)
 			{
-				handler(i1, i2);
+				handler(sender, e);
 			}
 		}
 		
@@ -3838,12 +3771,12 @@ namespace WELRONEX.MetaDraw
 				m_OnHotSpot = (HotSpotEventHandler)Delegate.Remove(m_OnHotSpot, value);
 			}
 		}
-		protected void raise_OnHotSpot(object i1, HotSpotEventArgs i2)
+		protected void raise_OnHotSpot(object sender, HotSpotEventArgs e)
 		{
 			HotSpotEventHandler handler = m_OnHotSpot;
 			if (handler != null)
 			{
-				handler(i1, i2);
+				handler(sender, e);
 			}
 		}
 		
@@ -3860,12 +3793,12 @@ namespace WELRONEX.MetaDraw
 				m_Export = (ExportEventHandler)Delegate.Remove(m_Export, value);
 			}
 		}
-		protected void raise_Export(object i1, ExportEventArgs i2)
+		protected void raise_Export(object sender, ExportEventArgs e)
 		{
 			ExportEventHandler handler = m_Export;
 			if (handler != null)
 			{
-				handler(i1, i2);
+				handler(sender, e);
 			}
 		}
 		
@@ -3882,12 +3815,12 @@ namespace WELRONEX.MetaDraw
 				m_MouseWheel = (MouseEventHandler)Delegate.Remove(m_MouseWheel, value);
 			}
 		}
-		protected void raise_MouseWheel(object i1, MouseEventArgs i2)
+		protected void raise_MouseWheel(object sender, MouseEventArgs e)
 		{
 			MouseEventHandler handler = m_MouseWheel;
 			if (handler != null)
 			{
-				handler(i1, i2);
+				handler(sender, e);
 			}
 		}
 		
