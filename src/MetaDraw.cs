@@ -884,7 +884,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					return Module1.ToColor((uint)pMDraw->scrollColorBack);
+					return Module1.ToColor((uint)pMDraw->PicBackColor);
 				}
 				return Color.Black;
 			}
@@ -1491,8 +1491,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					int scYS = pMDraw->AutoPort.scYS;
-					return Module1.TwipsToUnitsX(pMDraw, scYS);
+					return Module1.TwipsToUnitsX(pMDraw, pMDraw->Clip.Left);
 				}
 				return 0.0f;
 			}
@@ -1502,7 +1501,7 @@ namespace WELRONEX.MetaDraw
 				if (pMDraw != null)
 				{
 					int units = Module1.UnitsToTwipsX(pMDraw,value);
-					m_pMDraw->AutoPort.scYS = units;
+					m_pMDraw->Clip.Left = units;
 				}
 			}
 		}
@@ -1519,8 +1518,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					int scYW = m_pMDraw->AutoPort.scYW;
-					return Module1.TwipsToUnitsY(pMDraw, scYW);
+					return Module1.TwipsToUnitsY(pMDraw, pMDraw->Clip.Top);
 				}
 				return 0;
 			}
@@ -1530,7 +1528,7 @@ namespace WELRONEX.MetaDraw
 				if (pMDraw != null)
 				{
 					int units = Module1.UnitsToTwipsY(pMDraw, value);
-					m_pMDraw->AutoPort.scYW = units;
+					m_pMDraw->Clip.Top = units;
 				}
 			}
 		}
@@ -1547,8 +1545,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					int scYH = m_pMDraw->AutoPort.scYH;
-					return Module1.TwipsToUnitsX(pMDraw, scYH);
+					return Module1.TwipsToUnitsX(pMDraw, pMDraw->Clip.Width);
 				}
 				return 0.0f;
 			}
@@ -1558,7 +1555,7 @@ namespace WELRONEX.MetaDraw
 				if (pMDraw != null)
 				{
 					int units = Module1.UnitsToTwipsX(pMDraw, value);
-					m_pMDraw->AutoPort.scYH = units;
+					m_pMDraw->Clip.Width = units;
 				}
 			}
 		}
@@ -1575,8 +1572,7 @@ namespace WELRONEX.MetaDraw
 				CMDrawWrapper* pMDraw = m_pMDraw;
 				if (pMDraw != null)
 				{
-					int scYV = m_pMDraw->AutoPort.scYV;
-					return Module1.TwipsToUnitsY(pMDraw, scYV);
+					return Module1.TwipsToUnitsY(pMDraw, pMDraw->Clip.Height);
 				}
 				return 0.0f;
 			}
@@ -1586,7 +1582,7 @@ namespace WELRONEX.MetaDraw
 				if (pMDraw != null)
 				{
 					int units = Module1.UnitsToTwipsY(pMDraw, value);
-					m_pMDraw->AutoPort.scYV = units;
+					m_pMDraw->Clip.Height = units;
 				}
 			}
 		}

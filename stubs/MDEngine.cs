@@ -194,7 +194,7 @@ namespace WELRONEX.MetaDraw
 			p->WarnUnsupportedOS = 1;
 			p->PictureType = PictureType.MetaDraw;
 			p->PictureOptions = PictureFlags.InvertDXF;
-			p->scrollColorBack = (int)Module1.ToColorRef(SystemColors.Window);
+			p->PicBackColor = (int)Module1.ToColorRef(SystemColors.Window);
 			p->BorderColor = (int)Module1.ToColorRef(SystemColors.ActiveBorder);
 			p->HitSensitivity = 3;
 			p->Allow = EditFlags.All;

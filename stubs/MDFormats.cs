@@ -590,10 +590,10 @@ namespace WELRONEX.MetaDraw
 
 		public Rectangle ClipRect()
 		{
-			TAutoPort a = m_pW->AutoPort;
-			if (a.scYH <= 0 || a.scYV <= 0) return new Rectangle(m_iPicLeft, m_iPicTop, m_iPicWidth, m_iPicHeight);
-			int l = m_iPicLeft + (int)Math.Round((double)a.scYS * m_iPicWidth / m_iXSize), t = m_iPicTop + (int)Math.Round((double)a.scYW * m_iPicHeight / m_iYSize);
-			return new Rectangle(l, t, (int)Math.Round((double)a.scYH * m_iPicWidth / m_iXSize), (int)Math.Round((double)a.scYV * m_iPicHeight / m_iYSize));
+			TClipRect a = m_pW->Clip;
+			if (a.Width <= 0 || a.Height <= 0) return new Rectangle(m_iPicLeft, m_iPicTop, m_iPicWidth, m_iPicHeight);
+			int l = m_iPicLeft + (int)Math.Round((double)a.Left * m_iPicWidth / m_iXSize), t = m_iPicTop + (int)Math.Round((double)a.Top * m_iPicHeight / m_iYSize);
+			return new Rectangle(l, t, (int)Math.Round((double)a.Width * m_iPicWidth / m_iXSize), (int)Math.Round((double)a.Height * m_iPicHeight / m_iYSize));
 		}
 
 		// A detached copy of a picture source, with the frame.
@@ -785,7 +785,7 @@ namespace WELRONEX.MetaDraw
 		{
 			PictureFlags opt = m_pW->PictureOptions;
 			if (!withBack || (opt & PictureFlags.PicFullBack) == 0)
-				return RenderBitmap(m_pMain, withBack && (opt & PictureFlags.PicBackground) == 0 ? Color.Transparent : Module1.ToColor((uint)m_pW->scrollColorBack));
+				return RenderBitmap(m_pMain, withBack && (opt & PictureFlags.PicBackground) == 0 ? Color.Transparent : Module1.ToColor((uint)m_pW->PicBackColor));
 			Rectangle r = Rectangle.Round(PictureRect());
 			Bitmap b = new Bitmap(Math.Max(1, r.Width), Math.Max(1, r.Height));
 			using (Graphics g = Graphics.FromImage(b))
@@ -798,7 +798,7 @@ namespace WELRONEX.MetaDraw
 
 		public Bitmap RenderData(MDObj root)
 		{
-			return RenderBitmap(root, Module1.ToColor((uint)m_pW->scrollColorBack));
+			return RenderBitmap(root, Module1.ToColor((uint)m_pW->PicBackColor));
 		}
 	}
 }

@@ -47,7 +47,7 @@ namespace WELRONEX.MetaDraw
 		public void Draw(Graphics g, Rectangle client, bool export)
 		{
 			g.SmoothingMode = SmoothingMode.AntiAlias;
-			Color back = Module1.ToColor((uint)m_pW->scrollColorBack);
+			Color back = Module1.ToColor((uint)m_pW->PicBackColor);
 			RectangleF pic = PictureRect();
 			if (!export || (m_pW->ExportOptions & ExportFlags.Transparent) == 0)
 				using (Brush b = new SolidBrush(back)) g.FillRectangle(b, client);
@@ -65,8 +65,8 @@ namespace WELRONEX.MetaDraw
 			if (m_pW->GridShow == (int)GridView.Under) DrawGrid(g, pic);
 			GraphicsState gs = g.Save();
 			if (export && (m_pW->ExportOptions & ExportFlags.Clipping) != 0)
-				g.SetClip(RectangleF.FromLTRB(ToClientX(m_pW->AutoPort.scYS * m_iPicWidth / (double)m_iXSize + m_iPicLeft), ToClientY(m_pW->AutoPort.scYW * m_iPicHeight / (double)m_iYSize + m_iPicTop),
-					ToClientX((m_pW->AutoPort.scYS + m_pW->AutoPort.scYH) * m_iPicWidth / (double)m_iXSize + m_iPicLeft), ToClientY((m_pW->AutoPort.scYW + m_pW->AutoPort.scYV) * m_iPicHeight / (double)m_iYSize + m_iPicTop)));
+				g.SetClip(RectangleF.FromLTRB(ToClientX(m_pW->Clip.Left * m_iPicWidth / (double)m_iXSize + m_iPicLeft), ToClientY(m_pW->Clip.Top * m_iPicHeight / (double)m_iYSize + m_iPicTop),
+					ToClientX((m_pW->Clip.Left + m_pW->Clip.Width) * m_iPicWidth / (double)m_iXSize + m_iPicLeft), ToClientY((m_pW->Clip.Top + m_pW->Clip.Height) * m_iPicHeight / (double)m_iYSize + m_iPicTop)));
 			int num = 0;
 			foreach (MDObj o in m_pMain.Items)
 			{

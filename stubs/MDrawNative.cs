@@ -25,12 +25,12 @@ namespace WELRONEX.MetaDraw
 		public TMObject m_Obj;
 	}
 
-	internal struct TAutoPort
+	internal struct TClipRect
 	{
-		public int scYS;
-		public int scYW;
-		public int scYH;
-		public int scYV;
+		public int Left;
+		public int Top;
+		public int Width;
+		public int Height;
 	}
 
 	internal unsafe struct CMDrawWrapper
@@ -52,7 +52,7 @@ namespace WELRONEX.MetaDraw
 		public PictureType PictureType;
 		public int PictureChanged;
 		public PictureFlags PictureOptions;
-		public int scrollColorBack;
+		public int PicBackColor;
 		public int BorderColor;
 		public int EditMode;
 		public short HitSensitivity;
@@ -72,7 +72,7 @@ namespace WELRONEX.MetaDraw
 		public int ExportTop;
 		public int ExportWidth;
 		public int ExportHeight;
-		public TAutoPort AutoPort;
+		public TClipRect Clip;
 		public ExportFlags ExportOptions;
 		public float ScaleFactor;
 		public TMContainer* PictMain;

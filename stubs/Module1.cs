@@ -160,7 +160,7 @@ namespace WELRONEX.MetaDraw
 			return 0;
 		}
 
-		public static void SetPicBackColor(TMetaDraw* p, uint c) { ((CMDrawWrapper*)p)->scrollColorBack = (int)c; E(p).Invalidate(); }
+		public static void SetPicBackColor(TMetaDraw* p, uint c) { ((CMDrawWrapper*)p)->PicBackColor = (int)c; E(p).Invalidate(); }
 		public static void SetPicBorderColor(TMetaDraw* p, uint c) { ((CMDrawWrapper*)p)->BorderColor = (int)c; E(p).Invalidate(); }
 		public static int GetGradientStyle(TMetaDraw* p) { return E(p).m_iGradient; }
 		public static void SetGradientStyle(TMetaDraw* p, int v) { E(p).m_iGradient = v; E(p).Invalidate(); }
