@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System;
 using System.IO;
-using Microsoft.VisualC;
 
 namespace WELRONEX.MetaDraw
 {
@@ -3512,7 +3511,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				return (ClipboardFormat)Module1.CopyToClipboard((TMetaDraw*)pMDraw, (int)clbrdMask, 0);
+				return (ClipboardFormat)Module1.CopyToClipboard((TMetaDraw*)pMDraw, (int)clbrdMask, (int)PictureSource.Picture);
 			}
 			return ClipboardFormat.None;
 		}
@@ -3532,7 +3531,7 @@ namespace WELRONEX.MetaDraw
 			CMDrawWrapper* pMDraw = m_pMDraw;
 			if (pMDraw != null)
 			{
-				return (ClipboardFormat)Module1.PasteFromClipboard((TMetaDraw*)pMDraw, (int)clbrdMask, 2);
+				return (ClipboardFormat)Module1.PasteFromClipboard((TMetaDraw*)pMDraw, (int)clbrdMask, (int)PictureSource.PictureClip);
 			}
 			return ClipboardFormat.None;
 		}

@@ -6,7 +6,7 @@ namespace WELRONEX.MetaDraw
 	{
 		public CMetaDrawException(int errCode, String msg) : base(msg)
 		{
-			if ((int)(errCode >> 16) == 0)
+			if ((errCode >> 16) == 0)
 			{
 				errCode = errCode | unchecked((int)0x80040000);
 			}
