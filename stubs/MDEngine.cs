@@ -257,7 +257,7 @@ namespace WELRONEX.MetaDraw
 		}
 
 		// A string for the caller: valid until the next one.
-		public char* Ret(string s)
+		public char* ReturnString(string s)
 		{
 			if (m_pRet != IntPtr.Zero) Marshal.FreeHGlobal(m_pRet);
 			m_pRet = Marshal.StringToHGlobalUni(s ?? "");

@@ -179,7 +179,7 @@ namespace WELRONEX.MetaDraw
 			return l;
 		}
 
-		private static double D(string s)
+		private static double ParseDouble(string s)
 		{
 			return double.Parse(s, CultureInfo.InvariantCulture);
 		}
@@ -195,10 +195,10 @@ namespace WELRONEX.MetaDraw
 			{
 				KeyValuePair<int, string> p = pairs[i];
 				if (p.Key == 9) var = p.Value;
-				if (var == "$EXTMIN" && p.Key == 10) x0 = D(p.Value);
-				if (var == "$EXTMIN" && p.Key == 20) y0 = D(p.Value);
-				if (var == "$EXTMAX" && p.Key == 10) x1 = D(p.Value);
-				if (var == "$EXTMAX" && p.Key == 20) y1 = D(p.Value);
+				if (var == "$EXTMIN" && p.Key == 10) x0 = ParseDouble(p.Value);
+				if (var == "$EXTMIN" && p.Key == 20) y0 = ParseDouble(p.Value);
+				if (var == "$EXTMAX" && p.Key == 10) x1 = ParseDouble(p.Value);
+				if (var == "$EXTMAX" && p.Key == 20) y1 = ParseDouble(p.Value);
 				if (p.Key != 0 || i + 1 >= pairs.Count) continue;
 				int j = i + 1;
 				Dictionary<int, List<string>> g = new Dictionary<int, List<string>>();
@@ -218,7 +218,7 @@ namespace WELRONEX.MetaDraw
 
 		private static MDObj DxfEntity(string name, Dictionary<int, List<string>> g)
 		{
-			Func<int, double> v = c => g.ContainsKey(c) ? D(g[c][0]) : 0;
+			Func<int, double> v = c => g.ContainsKey(c) ? ParseDouble(g[c][0]) : 0;
 			Func<double, int> r = x => (int)Math.Round(x);
 			MDObj o = new MDObj { A = new MDAttr { FillStyle = (int)FillStyle.Transparent } };
 			if (g.ContainsKey(420)) o.A.LineColor = o.A.TextColor = Swap(uint.Parse(g[420][0], CultureInfo.InvariantCulture));
@@ -231,7 +231,7 @@ namespace WELRONEX.MetaDraw
 					return o;
 				case "LWPOLYLINE":
 					if (!g.ContainsKey(10) || !g.ContainsKey(20)) return null;
-					for (int i = 0; i < Math.Min(g[10].Count, g[20].Count); i++) o.Pts.Add(new Point(r(D(g[10][i])), r(D(g[20][i]))));
+					for (int i = 0; i < Math.Min(g[10].Count, g[20].Count); i++) o.Pts.Add(new Point(r(ParseDouble(g[10][i])), r(ParseDouble(g[20][i]))));
 					bool closed = ((int)v(70) & 1) != 0;
 					o.Type = closed ? (int)ObjectTypes.Polygon : (int)ObjectTypes.Polyline;
 					o.FitPoints();

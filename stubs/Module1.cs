@@ -204,7 +204,7 @@ namespace WELRONEX.MetaDraw
 		public static int GetFontUnderline(TMetaDraw* p) { return E(p).CurAttr.Under; }
 		public static float GetFontSize(TMetaDraw* p) { return E(p).CurAttr.FontSize; }
 		public static float GetFontWidth(TMetaDraw* p) { return E(p).CurAttr.FontWidth; }
-		public static char* GetFontName(TMetaDraw* p) { return E(p).Ret(E(p).CurAttr.FontName); }
+		public static char* GetFontName(TMetaDraw* p) { return E(p).ReturnString(E(p).CurAttr.FontName); }
 		public static int GetFontCharSet(TMetaDraw* p) { return E(p).CurAttr.CharSet; }
 		public static uint GetTextColor(TMetaDraw* p) { return E(p).CurAttr.TextColor; }
 		public static int GetTextHAlign(TMetaDraw* p) { return E(p).CurAttr.HAlign; }
@@ -277,9 +277,9 @@ namespace WELRONEX.MetaDraw
 		public static int GetObjBound(TMetaDraw* p, int idx) { return E(p).Bound(idx); }
 		public static int GetObjResolution(TMetaDraw* p) { MDObj o = E(p).Cur; return o == null ? 0 : o.Resolution; }
 		public static void SetObjResolution(TMetaDraw* p, int v) { E(p).SetObj(o => o.Resolution = v, ChangeType.Changed); }
-		public static char* GetText(TMetaDraw* p) { MDObj o = E(p).Cur; return o == null ? null : E(p).Ret(o.Text); }
+		public static char* GetText(TMetaDraw* p) { MDObj o = E(p).Cur; return o == null ? null : E(p).ReturnString(o.Text); }
 		public static void SetText(TMetaDraw* p, string v) { E(p).SetObj(o => o.Text = v ?? "", ChangeType.Changed); }
-		public static char* GetObjURL(TMetaDraw* p) { MDObj o = E(p).Cur; return o == null ? null : E(p).Ret(o.URL); }
+		public static char* GetObjURL(TMetaDraw* p) { MDObj o = E(p).Cur; return o == null ? null : E(p).ReturnString(o.URL); }
 		public static void SetObjURL(TMetaDraw* p, string v) { E(p).SetObj(o => o.URL = v ?? "", ChangeType.Changed); }
 		public static char* GetObjTag(TMetaDraw* p) { MDObj o = E(p).Cur; return o == null ? null : (char*)Marshal.StringToHGlobalUni(o.Tag); }
 		public static void SetObjTag(TMetaDraw* p, string v) { E(p).SetObj(o => o.Tag = v ?? "", ChangeType.Changed); }
@@ -298,7 +298,7 @@ namespace WELRONEX.MetaDraw
 		{
 			MDObj o = E(p).Cur;
 			if (o == null || idx < 0 || idx >= o.Tags.Count) return null;
-			return E(p).Ret(o.Tags[idx]);
+			return E(p).ReturnString(o.Tags[idx]);
 		}
 
 		public static void SetObjTagsName(TMetaDraw* p, short idx, string v)
