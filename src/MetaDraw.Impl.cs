@@ -232,8 +232,9 @@ namespace WELRONEX.MetaDraw
 		protected void LoadProperties(Stream stream)
 		{
 			BinaryFormatter formatter = new BinaryFormatter();
+			PropertyInfo[] props = SerializableProperties();
 			ArrayList types = new ArrayList(new Type[] { typeof(MDStreamHeader), typeof(MDStreamData) });
-			foreach (PropertyInfo prop in SerializableProperties()) types.Add(prop.PropertyType);
+			foreach (PropertyInfo prop in props) types.Add(prop.PropertyType);
 			formatter.Binder = new AssemblyVersionBinder((Type[])types.ToArray(typeof(Type)));
 
 			ArrayList data = new ArrayList();
@@ -256,8 +257,8 @@ namespace WELRONEX.MetaDraw
 
 			foreach (MDStreamData item in data)
 			{
-				PropertyInfo prop = typeof(MetaDraw).GetProperty(item.Name(), BindingFlags.Public | BindingFlags.Instance);
-				if ((prop == null) || (prop.GetSetMethod() == null) || !prop.IsDefined(typeof(MDSerializable), true)) continue;
+				PropertyInfo prop = Array.Find(props, known => known.Name == item.Name());
+				if ((prop == null) || (prop.GetSetMethod() == null)) continue;
 				prop.SetValue(this, item.Value(), null);
 			}
 		}
